@@ -1,0 +1,15 @@
+using Proyecto26;
+using UnityEngine;
+
+public class Admin : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.UI;
+using RSG;
+using UnityEngine.SceneManagement;
+using Proyecto26;
+
+public class RegisterLogin : MonoBehaviour
+{
+    #region Fields
+    public InputField nameField;
+    public InputField passwordField;
+    public Button register;
+    public GameObject warning;
+    public GameObject text;
+    public GameObject ok;
+    #endregion
+
+    #region Methods
+    public void CallRegister()
+    {
+        RegisterAdmin();
+    }
+
+    private void RegisterAdmin()
+    {
+        string url = "https://kids-records.example/" + nameField.text + ".json";
+            RestClient.Get<Admins>(url).Then(response =>
+            {
+                Debug.Log("El usuario ya existe");
+                warning.SetActive(true);
+                text.GetComponent<Text>().text = "EL USUARIO YA EXISTE, ELIGE OTRO NOMBRE";
+                ok.SetActive(true);
+
+            }).Catch(error =>
+            {
+                Admins a = new Admins(nameField.text, passwordField.text);
+                string url2 = "https://kids-records.example/" + nameField.text + ".json";
+                RestClient.Put<Models.Post>(url2, (a)).Then(response =>
+                {
+                    PlayerPrefs.SetString("usernameAd", nameField.text);
+                    SceneManager.LoadScene("TeacherMain");
+                }).Catch(error2 =>
+                {
+                    Debug.Log("DATABASE ERROR " + error2.Message);
+                });
+
+            });
+        
+    }
+
+    public void VerifyInput()
+    {
+        register.interactable= (nameField.text.Length > 2 && passwordField.text.Length >= 8);
+    }
+
+    #endregion
+
+
+
+}

@@ -1,0 +1,149 @@
+using UnityEngine;
+using Proyecto26;
+using FullSerializer;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using Models;
+
+public class Teacher : MonoBehaviour
+{
+	public InputField nameField;
+	public InputField passwordField;
+	public Button register;
+    public GameObject user;
+    public GameObject black;
+    public GameObject ok;
+    public GameObject text;
+    public GameObject warning;
+
+    
+    private string username;
+    private string[] users;
+    private GameObject newUser;
+
+    void Start()
+    {
+        black.GetComponent<Image>().color = new Color(0, 0, 0, 1);
+        Cursor.lockState = CursorLockMode.Confined;
+        username = PlayerPrefs.GetString("usernameAd");
+        GetUsers();
+    }
+
+    void Update()
+    {
+
+    }
+
+    #region BUTTONS
+    public void ClickExit()
+    {
+    	SceneManager.LoadScene("Main");
+    }
+
+    public void ClickButton (GameObject go)
+    {
+    	PlayerPrefs.SetString("username", go.GetComponentInChildren<Text>().text);
+    	SceneManager.LoadScene("Settings");
+    }
+
+    public void ClickOk ()
+    {
+        warning.SetActive(false);
+        ok.SetActive(false);
+    }
+    
+
+    #endregion
+
+    #region DATABASE
+    public void RegisterUser()
+    {
+        RestClient.Get<User>("https://game-db.example/" + nameField.text + ".json").Then(response =>
+        {
+            Debug.Log("El usuario ya existe");
+            warning.SetActive(true);
+            ok.SetActive(true);
+            text.GetComponent<Text>().text = "EL USUARIO YA EXISTE";
+            return; 
+              
+        }).Catch(error =>
+        {
+            User user = new User(nameField.text, passwordField.text);
+            RestClient.Put<Models.Post>("https://game-db.example/" + nameField.text + ".json", user) .Then(response =>
+            {
+                PlayerPrefs.SetString("username", nameField.text);
+                return;
+
+            }).Catch(error2 =>
+            {
+                Debug.Log("DATABASE ERROR " + error2.Message);
+                return; 
+            });
+
+            RestClient.Get<Admins>("https://game-db.example/" + username + ".json").Then(response =>
+            {
+                Admins admins = response as Admins;
+                admins.users = admins.users + nameField.text +",";
+                RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", admins) .Then(response2 =>
+                {
+                    SceneManager.LoadScene("Settings");
+                    return; 
+
+                }).Catch(error2 =>
+                {
+                    Debug.Log("DATABASE ERROR 2 "  + error2.Message);
+                    return;
+
+                });
+                return; 
+
+            }).Catch(error3 =>
+            {
+                Debug.Log("DATABASE ERROR" + error3.Message);
+                return; 
+            });
+            return;
+
+        });
+    }
+
+    private void GetUsers()
+    {
+        RestClient.Get<Admins>("https://game-db.example/" + username + ".json").Then(response =>
+        {
+            Admins user = response as Admins;
+            if (user.users != "")
+            {
+                users = user.users.Split(',');
+                for (int i = 0; i < users.Length; i ++)
+                {
+                    if (users[i] != "")
+                    {
+                        newUser = Instantiate(this.user, this.user.transform.position, Quaternion.identity);
+                        newUser.GetComponentInChildren<Text>().text = users[i];
+                        newUser.transform.SetParent(GameObject.FindGameObjectWithTag("scrollcontent").transform, false);
+                    }
+                }
+            }
+            this.user.SetActive(false);
+            black.GetComponent<Image>().color = new Color(0, 0, 0, 0);
+            black.SetActive(false);
+            Cursor.lockState = CursorLockMode.None;
+            return;
+              
+        }).Catch(error =>
+        {
+            Debug.Log("El usuario no existe");
+            SceneManager.LoadScene("Main");
+            return; 
+        });
+    }
+    #endregion
+
+    #region VALIDATION
+    public void VerifyInput()
+    {
+        register.interactable = (nameField.text.Length > 2 && passwordField.text.Length >= 8 && !nameField.text.Contains(","));
+    }
+    #endregion
+}
