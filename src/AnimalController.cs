@@ -117,7 +117,7 @@ public class AnimalController : MonoBehaviour
                 }
 
                 //Seleccionar un animal para la pregunta
-                index[i] = animals[Random.Range(0, (categories.Count))]; //genera un animal random para hacer la pregunta
+                index[i] = animals[Random.Range(0, (animals.Count))]; //genera un animal random para hacer la pregunta
 
                 //Selecciona de la respectiva categoria la imagen de la pregunta
                 switch (rand)
@@ -329,7 +329,7 @@ public class AnimalController : MonoBehaviour
     private void StoreDifficult()
     {
         //Obtener datos de dificultad
-        RestClient.Get<User>("https://scores-db.example/" + username + ".json").Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
             //Asignar los datos a la variable  user para modificarlos luego
             User user = response;
@@ -396,7 +396,7 @@ public class AnimalController : MonoBehaviour
             user.score = user.score + diff + 1;
 
             //Guardar los nuevos datos en la base de datos
-            RestClient.Put<Post>("https://scores-db.example/" + username + ".json", user).Then(
+            RestClient.Put<Post>("https://game-db.example/" + username + ".json", user).Then(
                 response2 =>
                 {
                     //Mostrar victoria en el panel
@@ -422,7 +422,7 @@ public class AnimalController : MonoBehaviour
     private void GetDifficult()
     {
         //Obtener datos de la base de datos
-        RestClient.Get<User>("https://scores-db.example/" + username + ".json").Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
             User user = response;
             //Dificultad guardada del usuario

@@ -35,7 +35,7 @@ public class ContinueMoney : MonoBehaviour
         }
     }
     private void PostFood() {
-        RestClient.Get<User>("https://toy-house-data.example/" + username + ".json").Then(response => {
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response => {
             User user = response;
             for (int i=0;i<pf.GetArticles().Length; i++) {
                 // Empty article slots are skipped, and names that are not listed are ignored.
@@ -80,7 +80,7 @@ public class ContinueMoney : MonoBehaviour
             }
             // The whole profile is read, changed and written back, so changes made by others in
             // between are overwritten.
-            RestClient.Put<Models.Post>("https://toy-house-data.example/" + username + ".json", user).Then(response2 => {
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(response2 => {
 
             })
             .Catch(error2 => {

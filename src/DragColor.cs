@@ -110,7 +110,7 @@ public class DragColor : MonoBehaviour
 
     //Obtención de los datos de dificultad del juego
     private void GetDifficult() {
-        RestClient.Get<User>("https://toy-house-data.example/" + username + ".json").Then(response => {
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response => {
             User user = response;
             //Diferentes dificultades de este juego
             diff = user.ord_diff;
@@ -183,7 +183,7 @@ public class DragColor : MonoBehaviour
     private void StoreDifficult() {
         // The profile is read again right before writing, so the PUT sends the latest fields from
         // the server plus this game's changes.
-        RestClient.Get<User>("https://toy-house-data.example/" + username + ".json").Then(response => {
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response => {
             User user = response;
             //El programa vio que te había iniciado el juego y lo actualiza
             if (isNum) {
@@ -230,7 +230,7 @@ public class DragColor : MonoBehaviour
             user.toys = false;
             //Suma los puntos con los que obtendrá más monedas
             user.score+=diff+1;
-            RestClient.Put<Models.Post>("https://toy-house-data.example/" + username + ".json", user).Then(response2 => {
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(response2 => {
                 // Every sort game marks itself as "order", so the house cannot tell which sort
                 // game was finished.
                 PlayerPrefs.SetString("gameCompleted", "order");

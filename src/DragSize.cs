@@ -177,7 +177,7 @@ public class DragSize : MonoBehaviour
 
     //Obtención de los datos de dificultad del juego
     private void GetDifficult() {
-        RestClient.Get<User>("https://toy-house-data.example/" + username + ".json").Then(response => {
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response => {
             User user = response;
             //Diferentes dificultades de este juego
             diff = user.ord_diff;
@@ -268,7 +268,7 @@ public class DragSize : MonoBehaviour
 
     //Método que actualiza la base de datos del juego
     private void StoreDifficult() {
-        RestClient.Get<User>("https://toy-house-data.example/" + username + ".json").Then(response => {
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response => {
             User user = response;
             //El programa vio que te había iniciado el juego y lo actualiza
             if (isNum) {
@@ -313,7 +313,7 @@ public class DragSize : MonoBehaviour
             user.toys = false;
             //Suma los puntos con los que obtendrá más monedas
             user.score+=diff+1;
-            RestClient.Put<Models.Post>("https://toy-house-data.example/" + username + ".json", user).Then(response2 => {
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(response2 => {
                 PlayerPrefs.SetString("gameCompleted", "order");
                 final.SetActive(true);
                 ok.SetActive(true);

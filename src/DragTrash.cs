@@ -114,7 +114,7 @@ public class DragTrash : MonoBehaviour
 
     private void StoreDifficult()
     {
-        string url = "https://kids-records.example/" + username + ".json";
+        string url = "https://game-db.example/" + username + ".json";
         RestClient.Get<User>(url).Then(response =>
         {
             User response2 = response;
@@ -172,7 +172,7 @@ public class DragTrash : MonoBehaviour
 
             response2.score = response2.score + diff + 1;
 
-            string url2 = "https://kids-records.example/" + username + ".json";
+            string url2 = "https://game-db.example/" + username + ".json";
             RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
             {
                 PlayerPrefs.SetString("gameCompleted", "reciclar");
@@ -194,7 +194,7 @@ public class DragTrash : MonoBehaviour
 
     private void GetDifficult()
     {
-        string url = "https://kids-records.example/" + username + ".json";
+        string url = "https://game-db.example/" + username + ".json";
         RestClient.Get<User>(url).Then(response =>
         {
             User response2 = response;

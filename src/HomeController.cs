@@ -156,7 +156,7 @@ public class HomeController : MonoBehaviour
      */
     void SetHome()
     {
-        RestClient.Get<User>("https://home-game-db.example/" + username + ".json").Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
             User user1 = response;
             

@@ -35,7 +35,7 @@ public class Login : MonoBehaviour
      */
     void LoginUser()
     {
-        RestClient.Get<User>("https://home-game-db.example/" + nameField.text + ".json").Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + nameField.text + ".json").Then(response =>
         {
             User user_1 = response;
             if (user_1.IsAdmin() == false)
@@ -75,7 +75,7 @@ public class Login : MonoBehaviour
      */
     void LoginAdmin()
     {
-        RestClient.Get<Admins>("https://home-game-db.example/" + nameField.text + ".json").Then(response =>
+        RestClient.Get<Admins>("https://game-db.example/" + nameField.text + ".json").Then(response =>
         {
             Admins admin_1 = response;
             if (admin_1.IsAdmin() == true)

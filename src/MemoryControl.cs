@@ -136,7 +136,7 @@ public class MemoryControl : MonoBehaviour
      */
     void StoreDifficult()
     {
-        RestClient.Get<User>("https://home-game-db.example/" + username + ".json").Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
             User user1 = response;
             if (isNum)
@@ -181,7 +181,7 @@ public class MemoryControl : MonoBehaviour
             }
             user1.score += diff + 1;
 
-            RestClient.Put<Models.Post>("https://home-game-db.example/" + username + ".json", user1).Then(response2 =>
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user1).Then(response2 =>
                 {
                     PlayerPrefs.SetString("gameCompleted", "memory");
                     final.SetActive(true);
@@ -209,7 +209,7 @@ public class MemoryControl : MonoBehaviour
      */ 
     void GetDifficult()
     {
-        RestClient.Get<User>("https://home-game-db.example/" + username + ".json").Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
             User user1 = response;
             diff = user1.mem_diff;

@@ -82,7 +82,7 @@ public class PayFood : MonoBehaviour
     //post database
     private void PostFood()
     {
-        string url = "https://kids-records.example/" + username + ".json";
+        string url = "https://game-db.example/" + username + ".json";
         RestClient.Get<User>(url).Then(response =>
         {
             User response2 = response;
@@ -122,7 +122,7 @@ public class PayFood : MonoBehaviour
                     }
                 }
             }
-            string url2 = "https://kids-records.example/" + username + ".json";
+            string url2 = "https://game-db.example/" + username + ".json";
             RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
             {
                 StoreDifficult();
@@ -262,7 +262,7 @@ public class PayFood : MonoBehaviour
     //db post y para final
     private void StoreDifficult()
     {
-        string url = "https://kids-records.example/" + username + ".json";
+        string url = "https://game-db.example/" + username + ".json";
         RestClient.Get<User>(url).Then(response =>
         {
             User response2 = response;
@@ -326,7 +326,7 @@ public class PayFood : MonoBehaviour
 
             PlayerPrefs.SetString("nevera", "1");
 
-            string url2 = "https://kids-records.example/" + username + ".json";
+            string url2 = "https://game-db.example/" + username + ".json";
             RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
             {
                 final.SetActive(true);
@@ -347,7 +347,7 @@ public class PayFood : MonoBehaviour
     //get difficult and activate components
     private void GetDifficult()
     {
-        string url = "https://kids-records.example/" + username + ".json";
+        string url = "https://game-db.example/" + username + ".json";
         RestClient.Get<User>(url).Then(response =>
         {
             User response2 = response;
@@ -385,7 +385,6 @@ public class PayFood : MonoBehaviour
             }
 
             articles = new string[5];
-            money = new List<GameObject>();
 
             numMoney = 0;
             numArticles = 0;

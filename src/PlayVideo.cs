@@ -63,6 +63,7 @@ public class PlayVideo : MonoBehaviour
                 
         }
 
+        PlayerPrefs.SetString("titleGame", title.text);
         StartCoroutine(Video());
     }
 

@@ -158,7 +158,7 @@ public class PuzzleControl : MonoBehaviour
 
     private void StoreDifficult()
     {
-        string url = "https://kids-records.example/" + username + ".json";
+        string url = "https://game-db.example/" + username + ".json";
         RestClient.Get<User>(url).Then(response =>
         {
             User response2 = response;
@@ -216,7 +216,7 @@ public class PuzzleControl : MonoBehaviour
 
             response2.score = response2.score + diff + 1;
 
-            string url2 = "https://kids-records.example/" + username + ".json";
+            string url2 = "https://game-db.example/" + username + ".json";
             RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
             {
                 PlayerPrefs.SetString("gameCompleted", "puzzle" + PlayerPrefs.GetInt("puzzleObject"));
@@ -237,7 +237,7 @@ public class PuzzleControl : MonoBehaviour
 
     private void GetDifficult()
     {
-        string url = "https://kids-records.example/" + username + ".json";
+        string url = "https://game-db.example/" + username + ".json";
         RestClient.Get<User>(url).Then(response =>
         {
             User response2 = response;

@@ -23,7 +23,7 @@ public class RegisterLogin : MonoBehaviour
 
     private void RegisterAdmin()
     {
-        string url = "https://kids-records.example/" + nameField.text + ".json";
+        string url = "https://game-db.example/" + nameField.text + ".json";
             RestClient.Get<Admins>(url).Then(response =>
             {
                 Debug.Log("El usuario ya existe");
@@ -34,7 +34,7 @@ public class RegisterLogin : MonoBehaviour
             }).Catch(error =>
             {
                 Admins a = new Admins(nameField.text, passwordField.text);
-                string url2 = "https://kids-records.example/" + nameField.text + ".json";
+                string url2 = "https://game-db.example/" + nameField.text + ".json";
                 RestClient.Put<Models.Post>(url2, (a)).Then(response =>
                 {
                     PlayerPrefs.SetString("usernameAd", nameField.text);

@@ -28,7 +28,7 @@ public class SaveClothes : MonoBehaviour
         string username = PlayerPrefs.GetString("username");
         
         /*ir a la base de datos y conseguir la informacon del usuario actual*/
-        RestClient.Get<User>("https://scores-db.example/" + username + ".json").Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
             //Agregarle a la variable response todas las propiedades
             User user = response;
@@ -144,7 +144,7 @@ public class SaveClothes : MonoBehaviour
             }
 
             //actualizar los datos del usuario en la base de datos
-            RestClient.Put<Post>("https://scores-db.example/" + username + ".json", user).Then(response2 =>
+            RestClient.Put<Post>("https://game-db.example/" + username + ".json", user).Then(response2 =>
             {
                 SceneManager.LoadScene("House");
             }).Catch(error2 =>
