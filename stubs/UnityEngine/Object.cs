@@ -119,6 +119,7 @@ namespace UnityEngine
 
         internal GameObject CloneTree(Transform parent)
         {
+            var children = transform.children.ToList();
             var copy = new GameObject(name) { tag = tag, active = active };
             copy.transform.localPosition = transform.localPosition;
             copy.transform.angle = transform.angle;
@@ -126,8 +127,7 @@ namespace UnityEngine
             if (parent != null) copy.transform.SetParent(parent, false);
             foreach (var c in components)
                 if (!(c is Transform)) copy.components.Add(c.CloneFor(copy));
-            foreach (var child in transform.children.ToList())
-                child.gameObject.CloneTree(copy.transform);
+            foreach (var child in children) child.gameObject.CloneTree(copy.transform);
             return copy;
         }
 
