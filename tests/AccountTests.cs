@@ -61,15 +61,7 @@ public class AccountTests : World
         var record = Record(name);
         Assert.True(record.isAdmin);
         Assert.Equal("password1", record.password);
-        Assert.Equal("", JsonUtilityUsers(name));
-    }
-
-    static string JsonUtilityUsers(string name)
-    {
-        Admins admin = null;
-        Proyecto26.RestClient.Get<Admins>(Url(name)).Then(a => admin = a);
-        Host.Settle();
-        return admin.users;
+        Assert.Equal("", AdminRecord(name).users);
     }
 
     [Fact]

@@ -95,14 +95,7 @@ public class AvatarTests : World
         Assert.Equal((0.6415445f, 0.6698113f, 0.2116856f), (record.haircolor_r, record.haircolor_g, record.haircolor_b));
         Assert.Equal((0.8867924f, 0.8117551f, 0.5981666f), (record.skincolor_r, record.skincolor_g, record.skincolor_b));
 
-        var home = Make<HomeController>();
-        home.avatar = Picture("avatar"); home.hair = Picture("hair"); home.shirt = Picture("shirt");
-        home.hat = Picture("hat"); home.trousers = Picture("trousers"); home.comida = Picture("comida");
-        home.paperbin = Picture("papelera"); home.broom = Picture("escoba"); home.toys = Picture("juguetes");
-        home.tools = Picture("herramientas"); home.spots = Picture("spots"); home.fridge = Picture("nevera");
-        home.score = Label("score"); home.black = Picture("black"); home.anim = Obj("anim");
-        home.compl = Enumerable.Range(0, 4).Select(i => Picture("compl" + i)).ToArray();
-        home.repairs = Enumerable.Range(0, 5).Select(i => Picture("repair" + i)).ToArray();
+        var home = Home();
         Host.Settle();
         Assert.Equal(new Color(0.6415445f, 0.6698113f, 0.2116856f, 1), home.hair.GetComponent<Image>().color);
         Assert.Equal(new Color(0.8867924f, 0.8117551f, 0.5981666f, 1), home.avatar.GetComponent<Image>().color);

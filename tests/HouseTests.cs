@@ -13,14 +13,7 @@ public class HouseTests : World
     HomeController House()
     {
         SceneManager.LoadScene("House");
-        home = Make<HomeController>();
-        home.avatar = Picture("avatar"); home.hair = Picture("hair"); home.shirt = Picture("shirt");
-        home.hat = Picture("hat"); home.trousers = Picture("trousers"); home.comida = Picture("comida");
-        home.paperbin = Picture("papelera"); home.broom = Picture("escoba"); home.toys = Picture("juguetes");
-        home.tools = Picture("herramientas"); home.spots = Picture("spots"); home.fridge = Picture("nevera");
-        home.score = Label("score"); home.black = Picture("black"); home.anim = Obj("anim");
-        home.compl = Enumerable.Range(0, 4).Select(i => Picture("compl" + i)).ToArray();
-        home.repairs = Enumerable.Range(0, 5).Select(i => Picture("repair" + i)).ToArray();
+        home = Home();
         home.spots.transform.position = new Vector3(40, 50, 0);
         home.comida.transform.position = new Vector3(10, 20, 0);
         Host.Settle();

@@ -77,10 +77,7 @@ public class TeacherTests : World
         Assert.Equal(2, record.n4);
         Assert.Equal(999999f, record.t_puzzle);
         Assert.True(record.pago && record.repet);
-        Admins admin = null;
-        Proyecto26.RestClient.Get<Admins>(Url(teacher)).Then(a => admin = a);
-        Host.Settle();
-        Assert.Equal("ana," + child + ",", admin.users);
+        Assert.Equal("ana," + child + ",", AdminRecord(teacher).users);
     }
 
     [Fact]

@@ -2,6 +2,7 @@
 // builds only the objects its script uses, and reads records from the database the stand-in's
 // RestClient is pointed at (FIREBASE_DATABASE_EMULATOR_HOST).
 using System;
+using System.Linq;
 using Models;
 using Proyecto26;
 using UnityEngine;
@@ -57,12 +58,34 @@ public abstract class World : IDisposable
 
     protected static string TextOf(GameObject go) => go.GetComponent<Text>().text;
 
+    // The house's objects that HomeController shows, not started yet.
+    protected static HomeController Home()
+    {
+        var home = Make<HomeController>();
+        home.avatar = Picture("avatar"); home.hair = Picture("hair"); home.shirt = Picture("shirt");
+        home.hat = Picture("hat"); home.trousers = Picture("trousers"); home.comida = Picture("comida");
+        home.paperbin = Picture("papelera"); home.broom = Picture("escoba"); home.toys = Picture("juguetes");
+        home.tools = Picture("herramientas"); home.spots = Picture("spots"); home.fridge = Picture("nevera");
+        home.score = Label("score"); home.black = Picture("black"); home.anim = Obj("anim");
+        home.compl = Enumerable.Range(0, 4).Select(i => Picture("compl" + i)).ToArray();
+        home.repairs = Enumerable.Range(0, 5).Select(i => Picture("repair" + i)).ToArray();
+        return home;
+    }
+
     protected static User Record(string name)
     {
         User user = null;
         RestClient.Get<User>(Url(name)).Then(r => user = r).Catch(e => { });
         Host.Settle();
         return user;
+    }
+
+    protected static Admins AdminRecord(string name)
+    {
+        Admins admin = null;
+        RestClient.Get<Admins>(Url(name)).Then(a => admin = a).Catch(e => { });
+        Host.Settle();
+        return admin;
     }
 
     protected static void Store(string name, object record)
