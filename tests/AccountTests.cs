@@ -113,7 +113,7 @@ public class AccountTests : World
     [InlineData(false, "wrong-pass", "CONTRASEÑA INCORRECTA")]
     [InlineData(true, "wrong-pass", "CONTRASEÑA INCORRECTA")]
     [InlineData(true, "password1", "¡NO ERES UN ADMINISTRADOR!")]
-    public void AWrongLoginForAChildShowsTheWarning(bool asAdmin, string password, string warningText)
+    public void AWrongPasswordOrAChildAsAdminShowsTheWarning(bool asAdmin, string password, string warningText)
     {
         string child = Child();
         if (asAdmin && password == "wrong-pass") Store(child, new Admins(child, "password1"));

@@ -81,7 +81,7 @@ public class PuzzleMemoryRecyclingTests : World
         var start = pieces[5].transform.position;
         DragTo(pieces[5], new Vector3(2000, 100, 0));
         Assert.Equal(start, pieces[5].transform.position);
-        DragTo(pieces[5], board.transform.position + new Vector3(0, 0, 0));
+        DragTo(pieces[5], board.transform.position);
         Assert.NotEqual(puzzle.GetPosition(5), pieces[5].transform.localPosition);
         Host.Frame();
         Assert.False(puzzle.getWin());

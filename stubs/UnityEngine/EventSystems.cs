@@ -1,10 +1,7 @@
 // STAND-IN for Unity's event system (not Unity's code): the drag interfaces the scripts implement.
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData
-    {
-        public Vector3 position { get; set; }
-    }
+    public class PointerEventData { }
 
     public interface IDragHandler
     {

@@ -4,9 +4,9 @@ namespace UnityEngine.Video
 {
     public class VideoClip : Object { }
 
-    public enum VideoSource { VideoClip, Url }
+    public enum VideoSource { VideoClip }
 
-    public enum VideoAudioOutputMode { None, AudioSource, Direct }
+    public enum VideoAudioOutputMode { None }
 
     public class VideoPlayer : Behaviour
     {
