@@ -14,7 +14,6 @@ namespace RSG
     public interface IPromise<T>
     {
         IPromise Then(Action<T> onResolved);
-        IPromise<T> Catch(Action<Exception> onRejected);
     }
 
     public class Promise<T> : IPromise<T>
@@ -52,18 +51,6 @@ namespace RSG
             {
                 if (error != null) { next.Reject(error); return; }
                 try { onResolved(value); next.Resolve(); }
-                catch (Exception e) { next.Reject(e); }
-            });
-            return next;
-        }
-
-        public IPromise<T> Catch(Action<Exception> onRejected)
-        {
-            var next = new Promise<T>();
-            OnSettled(() =>
-            {
-                if (error == null) { next.Resolve(value); return; }
-                try { onRejected(error); next.Resolve(default); }
                 catch (Exception e) { next.Reject(e); }
             });
             return next;

@@ -91,7 +91,7 @@ public abstract class World : IDisposable
     protected static void Store(string name, object record)
     {
         Exception error = null;
-        RestClient.Put<Post>(Url(name), record).Catch(e => error = e);
+        RestClient.Put<Post>(Url(name), record).Then(r => { }).Catch(e => error = e);
         Host.Settle();
         Assert.Null(error);
     }
