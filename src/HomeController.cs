@@ -228,7 +228,7 @@ public class HomeController : MonoBehaviour
                 shirt.GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
 
-            if (user1.haircolor_r != 0 && user1.haircolor_g != 0 && user1.haircolor_b != 0)
+            if (user1.haircolor_r != 0 || user1.haircolor_g != 0 || user1.haircolor_b != 0)
             {
                 hair.GetComponent<Image>().color = new Color(user1.haircolor_r, user1.haircolor_g, user1.haircolor_b, 1);
             }

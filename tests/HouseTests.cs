@@ -55,6 +55,14 @@ public class HouseTests : World
         Assert.Equal("Puzzle", PlayerPrefs.GetString("actualGame"));
     }
 
+    [Fact]
+    public void RedHairIsShownRed()
+    {
+        Child(u => { u.hair = "pelo_2"; u.haircolor_r = 1; u.haircolor_g = 0; u.haircolor_b = 0; });
+        House();
+        Assert.Equal(Color.red, home.hair.GetComponent<Image>().color);
+    }
+
     [Theory]
     [InlineData("puerta", 0, "DifficultChoose", "Shopping")]
     [InlineData("nevera", 1, "CookChoose", "")]
