@@ -525,10 +525,10 @@ public class AnimalController : MonoBehaviour
             if (ident)
             {
                 //Ajustar la pregunta en la posición de objetivo
-                question[0].transform.localPosition = new Vector3(-19f, 86f, -1f);
-                for (int i = 1; i < question.Length; i++)
+                question[animals[0]].transform.localPosition = new Vector3(-19f, 86f, -1f);
+                for (int i = 1; i < animals.Count; i++)
                 {
-                    question[i].SetActive(false);
+                    question[animals[i]].SetActive(false);
                 }
 
                 //La cantidad de preguntas que aparecen en partida

@@ -80,6 +80,20 @@ public class AnimalTests : World
     }
 
     [Fact]
+    public void AnEasyGameWithoutTheDogShowsTheQuestion()
+    {
+        Child();
+        Random.InitState(14);
+        Animals();
+        Assert.False(pets[0].gameObject.activeSelf);
+        Assert.True(questions[1].gameObject.activeSelf);
+        Assert.StartsWith(new[] { "food", "habitat", "toys", "play" }[game.getRand()], questions[1].GetComponent<Image>().sprite.name);
+        Pet(game.getAnimal(0)).ClickAnimal();
+        Host.Wait(1.3f);
+        Assert.Equal("1", TextOf(game.points));
+    }
+
+    [Fact]
     public void WithAllFiveAnimalsTheBunnyIsAskedToo()
     {
         Child(u => { u.n5 = 1; u.n_ani = 1; });
