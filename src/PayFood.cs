@@ -380,7 +380,7 @@ public class PayFood : MonoBehaviour
             {
                 money[4].SetActive(false);
                 money[5].SetActive(false);
-                total = 3;
+                total = PlayerPrefs.GetInt("num");
                 moneda = false;
             }
 

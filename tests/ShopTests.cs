@@ -184,19 +184,19 @@ public class ShopTests : World
     }
 
     [Fact]
-    public void WithoutCoinsOfTwoTheFirstThreeArticlesArePaid()
+    public void WithoutCoinsOfTwoTheTillAsksForTheProductsBought()
     {
-        string child = Child(u => u.moneda = false);
-        Till("orange", "chocolate", "flour", "cheese");
+        string child = Child(u => { u.moneda = false; u.n_comp = 2; });
+        Till("orange", "chocolate");
         Assert.False(coins[4].gameObject.activeSelf || coins[5].gameObject.activeSelf);
         Assert.Equal("1", TextOf(till.price));
         Pay(1); till.ClickContinue();
         Pay(2); till.ClickContinue();
-        Pay(3); till.ClickContinue();
         Host.Settle();
 
         var record = Record(child);
-        Assert.Equal((1, 1, 1, 0), (record.orange, record.chocolate, record.flour, record.cheese));
+        Assert.Equal((1, 1, 0, 3), (record.orange, record.chocolate, record.lettuce, record.n_comp));
+        Assert.True(till.final.activeSelf);
     }
 
     [Fact]
