@@ -127,7 +127,7 @@ public class EggCookControl : MonoBehaviour {
                 //We put inactive the sixth letter because this word has only 5 letters
                 letters[5].SetActive(false);
                 boxes[5].SetActive(false);
-                options[5].GetComponentInChildren<Text>().text = "";
+                letters[5].GetComponent<Text>().text = "";
                 break;
             case 2: //harina
                 food.GetComponent<Image>().sprite = harina;

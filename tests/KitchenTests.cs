@@ -101,6 +101,7 @@ public class KitchenTests : World
         {
             words.Add(Word);
             Assert.Equal(3, Hidden);
+            Assert.All(cake.options, o => Assert.Contains(TextOf(o), Word));
             for (int letter = 0; letter < 3; letter++) Option(true).ClickLetter();
         }
         Assert.Equal(new[] { "HUEVOS", "YOGUR", "HARINA", "AZUCAR" }, words);
