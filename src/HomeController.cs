@@ -263,7 +263,7 @@ public class HomeController : MonoBehaviour
                 compl[3].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.compl4);
                 compl[3].GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
-            if(user1.skincolor_r != 1 && user1.skincolor_g != 1 && user1.skincolor_b != 1)
+            if(user1.skincolor_r != 1 || user1.skincolor_g != 1 || user1.skincolor_b != 1)
             {
                 avatar.GetComponent<Image>().color = new Color(user1.skincolor_r, user1.skincolor_g, user1.skincolor_b, 1);
             }
@@ -332,6 +332,7 @@ public class HomeController : MonoBehaviour
         }).Catch(error =>
         {
             Debug.Log("DATABASE ERROR HOME " + error.Message);
+            SceneManager.LoadScene("Main");
         });
     }
     

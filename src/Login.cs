@@ -114,6 +114,6 @@ public class Login : MonoBehaviour
     //MÉTODO PARA VERIFICAR LA ENTRADA DE DATOS EN LOS CAMPOS DE LOGIN 
     public void VerifyInput()
     {
-        login.interactable = nameField.text.Length > 2 && passwordField.text.Length >= 8;
+        login.interactable = nameField.text.Length > 2 && passwordField.text.Length >= 8 && nameField.text.IndexOfAny(new char[] { '/', '\\', '?', '#', '%' }) < 0;
     }
 }

@@ -33,6 +33,11 @@ public class RegisterLogin : MonoBehaviour
 
             }).Catch(error =>
             {
+                if (error is RequestException requestError && (requestError.IsNetworkError || requestError.IsHttpError))
+                {
+                    Debug.Log("DATABASE ERROR " + error.Message);
+                    return;
+                }
                 Admins a = new Admins(nameField.text, passwordField.text);
                 string url2 = "https://game-db.example/" + nameField.text + ".json";
                 RestClient.Put<Models.Post>(url2, (a)).Then(response =>
@@ -50,7 +55,7 @@ public class RegisterLogin : MonoBehaviour
 
     public void VerifyInput()
     {
-        register.interactable= (nameField.text.Length > 2 && passwordField.text.Length >= 8);
+        register.interactable= (nameField.text.Length > 2 && passwordField.text.Length >= 8 && nameField.text.IndexOfAny(new char[] { '/', '\\', '?', '#', '%' }) < 0);
     }
 
     #endregion

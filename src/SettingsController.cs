@@ -64,7 +64,7 @@ public class SettingsController : MonoBehaviour
     {
     	if (inputN[i].GetComponent<InputField>().text == "") inputN[i].GetComponent<InputField>().text = "2";
     	
-    	int value = Int32.Parse(inputN[i].GetComponent<InputField>().text); 
+    	Int32.TryParse(inputN[i].GetComponent<InputField>().text, out int value); 
 
     	if (value < 1 || value > 40) inputN[i].GetComponent<InputField>().text = "2";
     }
@@ -73,7 +73,7 @@ public class SettingsController : MonoBehaviour
     {
     	if (inputT[i].GetComponent<InputField>().text == "") inputT[i].GetComponent<InputField>().text = "2";
     	
-    	int value = Int32.Parse(inputT[i].GetComponent<InputField>().text); 
+    	Int32.TryParse(inputT[i].GetComponent<InputField>().text, out int value); 
     	
     	if (value < 1 || value > 15) inputT[i].GetComponent<InputField>().text = "2";
     }
@@ -81,7 +81,7 @@ public class SettingsController : MonoBehaviour
     {
     	if (par.GetComponent<InputField>().text == "") par.GetComponent<InputField>().text = "3";
     	
-    	int value = Int32.Parse(par.GetComponent<InputField>().text); 
+    	Int32.TryParse(par.GetComponent<InputField>().text, out int value); 
     	
     	if (value < 1 || value > 6) par.GetComponent<InputField>().text = "3";
     }

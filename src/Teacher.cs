@@ -68,6 +68,11 @@ public class Teacher : MonoBehaviour
               
         }).Catch(error =>
         {
+            if (error is RequestException requestError && (requestError.IsNetworkError || requestError.IsHttpError))
+            {
+                Debug.Log("DATABASE ERROR " + error.Message);
+                return;
+            }
             User user = new User(nameField.text, passwordField.text);
             RestClient.Put<Models.Post>("https://game-db.example/" + nameField.text + ".json", user) .Then(response =>
             {
@@ -86,6 +91,7 @@ public class Teacher : MonoBehaviour
                 admins.users = admins.users + nameField.text +",";
                 RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", admins) .Then(response2 =>
                 {
+                    PlayerPrefs.SetString("username", nameField.text);
                     SceneManager.LoadScene("Settings");
                     return; 
 
@@ -143,7 +149,7 @@ public class Teacher : MonoBehaviour
     #region VALIDATION
     public void VerifyInput()
     {
-        register.interactable = (nameField.text.Length > 2 && passwordField.text.Length >= 8 && !nameField.text.Contains(","));
+        register.interactable = (nameField.text.Length > 2 && passwordField.text.Length >= 8 && !nameField.text.Contains(",") && nameField.text.IndexOfAny(new char[] { '/', '\\', '?', '#', '%' }) < 0);
     }
     #endregion
 }

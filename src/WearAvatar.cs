@@ -26,8 +26,8 @@ public class WearAvatar : MonoBehaviour
         {
             //SOMBRERO
             case "hat":
-                wc.SetHat(gameObject, avatar.transform.localPosition);
                 wc.SetOcuped(3, true);
+                wc.SetHat(gameObject, avatar.transform.localPosition);
                 break;
             //CAMISA
             case "shirt":

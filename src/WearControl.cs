@@ -146,6 +146,7 @@ public class WearControl : MonoBehaviour {
     public void SetComplement() {
         for (int i = 0; i < compl.Length; i++) {
             Destroy(compl[i]);
+            SetOcuped(num + i, false);
         }
     }
 

@@ -1,7 +1,9 @@
 // REPLACEMENT for "RestClient for Unity" (not its code): Get and Put really send the HTTP request
 // (HttpClient) and (de)serialize with JsonUtility. As in the real client each request runs as a
 // coroutine, so its promise settles on a later frame. FIREBASE_DATABASE_EMULATOR_HOST (host:port),
-// when set, sends every request to that local database, keeping its path.
+// when set, sends every request to that local database, keeping its path. A request that gets no
+// answer or a non-2xx answer rejects with a RequestException that says which; a JSON error rejects
+// with JsonUtility's ArgumentException.
 using System;
 using System.Collections;
 using System.Net.Http;
@@ -28,11 +30,14 @@ namespace Proyecto26
             if (body != null) request.Content = new StringContent(JsonUtility.ToJson(body), Encoding.UTF8, "application/json");
             var answer = Task.Run(async () =>
             {
-                using (var response = await http.SendAsync(request))
+                HttpResponseMessage response;
+                try { response = await http.SendAsync(request); }
+                catch (Exception e) { throw new RequestException(e.Message, false, true); }
+                using (response)
                 {
                     string text = await response.Content.ReadAsStringAsync();
                     if (!response.IsSuccessStatusCode)
-                        throw new HttpRequestException("HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase + ": " + text);
+                        throw new RequestException("HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase + ": " + text, true, false);
                     return text;
                 }
             });
@@ -63,5 +68,17 @@ namespace Proyecto26
             var uri = new Uri(url);
             return "http://" + host + uri.PathAndQuery;
         }
+    }
+
+    public class RequestException : Exception
+    {
+        public RequestException(string message, bool isHttpError, bool isNetworkError) : base(message)
+        {
+            IsHttpError = isHttpError;
+            IsNetworkError = isNetworkError;
+        }
+
+        public bool IsHttpError { get; }
+        public bool IsNetworkError { get; }
     }
 }

@@ -82,7 +82,8 @@ public class AccountTests : World
     [InlineData("ab", "password1", false)]
     [InlineData("abc", "passwor", false)]
     [InlineData("abc", "password", true)]
-    public void VerifyInputNeedsANameOver2AndAPasswordOf8(string name, string password, bool enabled)
+    [InlineData("ana/password", "password", false)]
+    public void VerifyInputNeedsANameOver2WithoutPathCharactersAndAPasswordOf8(string name, string password, bool enabled)
     {
         Register(name, password).VerifyInput();
         Assert.Equal(enabled, button.interactable);
@@ -92,6 +93,23 @@ public class AccountTests : World
         button.interactable = !enabled;
         l.VerifyInput();
         Assert.Equal(enabled, button.interactable);
+    }
+
+    // The lookup fails (the database can't be reached) while the teacher's record is there.
+    [Fact]
+    public void AFailedLookupRegistersNothing()
+    {
+        string name = NewName("profe");
+        Store(name, new Admins(name, "password1"));
+        var r = Register(name, "password2");
+        string database = System.Environment.GetEnvironmentVariable("FIREBASE_DATABASE_EMULATOR_HOST");
+        System.Environment.SetEnvironmentVariable("FIREBASE_DATABASE_EMULATOR_HOST", "127.0.0.1:1");
+        r.CallRegister();
+        System.Environment.SetEnvironmentVariable("FIREBASE_DATABASE_EMULATOR_HOST", database);
+        Host.Settle();
+
+        Assert.Equal("Main", Scene);
+        Assert.Equal("password1", AdminRecord(name).password);
     }
 
     [Fact]

@@ -56,11 +56,20 @@ public class HouseTests : World
     }
 
     [Fact]
-    public void RedHairIsShownRed()
+    public void RedHairAndSkinWithAFullChannelAreShown()
     {
-        Child(u => { u.hair = "pelo_2"; u.haircolor_r = 1; u.haircolor_g = 0; u.haircolor_b = 0; });
+        Child(u => { u.hair = "pelo_2"; u.haircolor_r = 1; u.haircolor_g = 0; u.haircolor_b = 0; u.skincolor_g = 0.8f; u.skincolor_b = 0.6f; });
         House();
         Assert.Equal(Color.red, home.hair.GetComponent<Image>().color);
+        Assert.Equal(new Color(1, 0.8f, 0.6f, 1), home.avatar.GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void AnUnknownChildGoesBackToMain()
+    {
+        PlayerPrefs.SetString("username", NewName("nadie"));
+        House();
+        Assert.Equal("Main", Scene);
     }
 
     [Theory]

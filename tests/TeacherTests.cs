@@ -101,9 +101,10 @@ public class TeacherTests : World
     [Theory]
     [InlineData("abc", "password", true)]
     [InlineData("a,bc", "password", false)]
+    [InlineData("a/bc", "password", false)]
     [InlineData("ab", "password", false)]
     [InlineData("abc", "passwor", false)]
-    public void VerifyInputAlsoRefusesAComma(string name, string password, bool enabled)
+    public void VerifyInputAlsoRefusesACommaAndPathCharacters(string name, string password, bool enabled)
     {
         TeacherPage(Teacher(""));
         page.nameField.text = name;
