@@ -342,7 +342,7 @@ public class AnimalController : MonoBehaviour
             else
             {
                 //Escoger el menor tiempo e ingresarlo
-                if (minTime > Time.timeSinceLevelLoad)
+                if (minTime == 0 || minTime > Time.timeSinceLevelLoad)
                 {
                     minTime = Time.timeSinceLevelLoad;
                 }

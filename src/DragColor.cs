@@ -191,7 +191,7 @@ public class DragColor : MonoBehaviour
             }
             else {
                 //Si es menor de lo anterior, actualiza el tiempo récord
-                if (minTime>Time.timeSinceLevelLoad) {
+                if (minTime==0 || minTime>Time.timeSinceLevelLoad) {
                     minTime = Time.timeSinceLevelLoad;
                 }
                 user.t_ord = minTime;

@@ -104,12 +104,12 @@ public class DragSerie : MonoBehaviour
                 //Si no están correctamente alineados, vuelve a su posición
                  obj[i].transform.position = initPos[i];
             }
-        }
 
-        //Cuando ya se han colcado todos los  huevecillos se actualiza la base de datos
-        if (total==objs) {
-            StoreDifficult();
-        }     
+            //Cuando ya se han colcado todos los  huevecillos se actualiza la base de datos
+            if (total==objs) {
+                StoreDifficult();
+            }
+        }
     }
 
     //Al clickar la salida, puedes volver a la casa, siempre y cuando no haya clickado antes el acabar
@@ -279,7 +279,7 @@ public class DragSerie : MonoBehaviour
             }
             else {
                 //Si es menor de lo anterior, actualiza el tiempo récord
-                if (minTime>Time.timeSinceLevelLoad) {
+                if (minTime==0 || minTime>Time.timeSinceLevelLoad) {
                     minTime = Time.timeSinceLevelLoad;
                 }
                 user.t_ord = minTime;

@@ -117,15 +117,15 @@ public class DragSize : MonoBehaviour
                 if (correct[i]==false) {
                     total++;
                     correct[i]=true;
+                    //Si se ha conseguido que todos los juguetes estén en su posición, pasará a actualizar la base de datos
+                    if (total == objs*2) {
+                        StoreDifficult();
+                    }
                 }
             } else {
                 //Si no lo está, vuelve a su posición inicial
                 obj1[i].transform.position = initPos[i];
             }
-        }
-        //Si se ha conseguido que todos los juguetes estén en su posición, pasará a actualizar la base de datos
-        if (total == objs*2) {
-            StoreDifficult();
         }
     }
 
@@ -142,14 +142,14 @@ public class DragSize : MonoBehaviour
                 if (correct[i+objs]==false) {
                     total++;
                     correct[i+objs]=true;
+                    //Si se ha conseguido que todos los juguetes estén en su posición, pasará a actualizar la base de datos
+                    if (total == objs*2) {
+                        StoreDifficult();
+                    }
                 }
             } else {
                 obj2[i].transform.position = initPos[i+objs];
             }
-        }
-        //Si se ha conseguido que todos los juguetes estén en su posición, pasará a actualizar la base de datos
-        if (total == objs*2) {
-            StoreDifficult();
         }
     }
 
@@ -276,7 +276,7 @@ public class DragSize : MonoBehaviour
             }
             else {
                 //Si es menor de lo anterior, actualiza el tiempo récord
-                if (minTime>Time.timeSinceLevelLoad) {
+                if (minTime==0 || minTime>Time.timeSinceLevelLoad) {
                     minTime = Time.timeSinceLevelLoad;
                 }
                 user.t_ord = minTime;

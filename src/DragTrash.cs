@@ -125,7 +125,7 @@ public class DragTrash : MonoBehaviour
             }
             else
             {
-                if (minTime > Time.timeSinceLevelLoad)
+                if (minTime == 0 || minTime > Time.timeSinceLevelLoad)
                     minTime = Time.timeSinceLevelLoad;
                 response2.t_rec = minTime;
             }

@@ -169,7 +169,7 @@ public class PuzzleControl : MonoBehaviour
             }
             else
             {
-                if (minTime > Time.timeSinceLevelLoad)
+                if (minTime == 0 || minTime > Time.timeSinceLevelLoad)
                     minTime = Time.timeSinceLevelLoad;
                 response2.t_puzzle = minTime;
             }

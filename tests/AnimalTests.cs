@@ -45,10 +45,13 @@ public class AnimalTests : World
 
     AnimalCard Pet(string animal) => pets.Single(p => p.CompareTag(animal));
 
-    [Fact]
-    public void RightAnswersScoreAndTheLastSaves()
+    // Timed: the games played are not counted, and no best time is stored yet (0).
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void RightAnswersScoreAndTheLastSaves(bool timed)
     {
-        string child = Child();
+        string child = Child(u => { if (timed) { u.n5 = 0; u.t_ani = 0; } });
         Animals();
         Assert.Equal(4, pets.Count(p => p.gameObject.activeSelf));
         Assert.Equal(1, questions.Count(q => q.gameObject.activeSelf));
@@ -73,7 +76,8 @@ public class AnimalTests : World
         Host.Settle();
 
         var record = Record(child);
-        Assert.Equal((1, 0, 1), (record.n_ani, record.ani_diff, record.score));
+        Assert.Equal((timed ? 0 : 1, 0, 1), (record.n_ani, record.ani_diff, record.score));
+        Assert.True(timed ? record.t_ani > 0 : record.t_ani == 999999);
         Assert.Equal("animals", PlayerPrefs.GetString("gameCompleted"));
         Assert.True(game.final.activeSelf && game.ok.activeSelf);
         Assert.False(game.exit.activeSelf || game.points.activeSelf);

@@ -42,10 +42,13 @@ public class PuzzleMemoryRecyclingTests : World
         piece.DropPiece();
     }
 
-    [Fact]
-    public void TurningEveryPieceUprightMendsTheFurniture()
+    // Timed: the games played are not counted, and no best time is stored yet (0).
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TurningEveryPieceUprightMendsTheFurniture(bool timed)
     {
-        string child = Child(u => { u.vase = true; u.bordes = true; });
+        string child = Child(u => { u.vase = true; u.bordes = true; if (timed) { u.n3 = 0; u.t_puzzle = 0; } });
         Puzzle();
         Assert.Equal("1", puzzle.pictures[0].GetComponent<Image>().sprite.name);
         Assert.Equal("object2", puzzle.model.GetComponent<Image>().sprite.name);
@@ -58,12 +61,13 @@ public class PuzzleMemoryRecyclingTests : World
             while (!Upright(piece)) piece.ClickPiece();
         Host.Frame();
         Assert.False(puzzle.getWin());
+        Host.Frame(30);
         while (!Upright(pieces[0])) pieces[0].ClickPiece();
         Host.Settle();
 
         var record = Record(child);
         Assert.False(record.vase);
-        Assert.Equal((1, 0, 1), (record.n_puzzle, record.puzzle_diff, record.score));
+        Assert.Equal((timed ? 0 : 1, timed ? 30f : 999999f, 0, 1), (record.n_puzzle, record.t_puzzle, record.puzzle_diff, record.score));
         Assert.Equal("puzzle2", PlayerPrefs.GetString("gameCompleted"));
         Assert.True(puzzle.final.activeSelf && puzzle.ok.activeSelf);
         Assert.False(puzzle.exit.activeSelf);
@@ -182,10 +186,12 @@ public class PuzzleMemoryRecyclingTests : World
         recycling.dropTrash();
     }
 
-    [Fact]
-    public void TenItemsInTheRightBinEmptyThePaperbin()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TenItemsInTheRightBinEmptyThePaperbin(bool timed)
     {
-        string child = Child(u => u.paperbin = true);
+        string child = Child(u => { u.paperbin = true; if (timed) { u.n0 = 0; u.t_rec = 0; } });
         Recycling();
         for (int i = 0; i < 9; i++)
         {
@@ -193,13 +199,14 @@ public class PuzzleMemoryRecyclingTests : World
             Assert.Equal(new Vector3(500, 100, 0), recycling.trash.transform.position);
         }
         Assert.Equal("9", TextOf(recycling.points));
+        Host.Frame(30);
         Drop(RightBin());
         Host.Settle();
 
         Assert.True(recycling.trash == null);
         var record = Record(child);
         Assert.False(record.paperbin);
-        Assert.Equal((1, 0, 1), (record.n_rec, record.rec_diff, record.score));
+        Assert.Equal((timed ? 0 : 1, timed ? 30f : 999999f, 0, 1), (record.n_rec, record.t_rec, record.rec_diff, record.score));
         Assert.Equal("reciclar", PlayerPrefs.GetString("gameCompleted"));
         Assert.True(recycling.final.activeSelf && recycling.ok.activeSelf);
         Assert.False(recycling.exit.activeSelf || recycling.points.activeSelf);

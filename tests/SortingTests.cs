@@ -17,11 +17,14 @@ public class SortingTests : World
 
     static void Mouse(GameObject over) => Input.mousePosition = over.transform.position + new Vector3(10, 10, 0);
 
-    void AssertSaved(string child, GameObject final, GameObject ok, GameObject exit)
+    // Timed: the games played are not counted (n6 0), and no best time is stored yet (0).
+    static string Child(bool timed) => Child(u => { u.toys = true; u.paperbin = false; if (timed) { u.n6 = 0; u.t_ord = 0; } });
+
+    void AssertSaved(string child, GameObject final, GameObject ok, GameObject exit, bool timed)
     {
         Host.Settle();
         var record = Record(child);
-        Assert.Equal((1, 0, 1), (record.n_ord, record.ord_diff, record.score));
+        Assert.Equal((timed ? 0 : 1, timed ? 30f : 999999f, 0, 1), (record.n_ord, record.t_ord, record.ord_diff, record.score));
         Assert.True(record.paperbin);
         Assert.False(record.toys);
         Assert.Equal("order", PlayerPrefs.GetString("gameCompleted"));
@@ -46,10 +49,12 @@ public class SortingTests : World
     GameObject ChestOf(int toy) =>
         colour.baules[System.Array.IndexOf(colour.sprites, colour.obj[toy].GetComponent<Image>().sprite) % 5];
 
-    [Fact]
-    public void EachToyInTheChestOfItsColourSaves()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void EachToyInTheChestOfItsColourSaves(bool timed)
     {
-        string child = Child(u => { u.toys = true; u.paperbin = false; });
+        string child = Child(timed);
         Colour();
         Assert.Equal(4, colour.baules.Count(b => b.activeSelf));
         Assert.False(colour.obj[3].activeSelf || colour.obj[4].activeSelf);
@@ -62,6 +67,7 @@ public class SortingTests : World
         Assert.Equal(new Vector3(0, 0, 0), colour.obj[0].transform.position);
         Assert.True(colour.obj[0].activeSelf);
 
+        Host.Frame(30);
         for (int i = 0; i < 3; i++)
         {
             Mouse(ChestOf(i));
@@ -69,7 +75,7 @@ public class SortingTests : World
             colour.drop();
             Assert.False(colour.obj[i].activeSelf);
         }
-        AssertSaved(child, colour.final, colour.ok, colour.exit);
+        AssertSaved(child, colour.final, colour.ok, colour.exit, timed);
     }
 
     DragSize size;
@@ -89,10 +95,12 @@ public class SortingTests : World
         return size;
     }
 
-    [Fact]
-    public void EachToyOnItsMarkSaves()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void EachToyOnItsMarkSavesOnce(bool timed)
     {
-        string child = Child(u => u.toys = true);
+        string child = Child(timed);
         Size();
         Assert.False(size.obj1[2].activeSelf || size.marks[6].activeSelf);
         Assert.NotSame(size.smalls[0].GetComponent<Image>().sprite, size.smalls[1].GetComponent<Image>().sprite);
@@ -110,8 +118,13 @@ public class SortingTests : World
         Mouse(size.marks[1]); size.drag1(); size.drop();
         Mouse(size.marks[4]); size.drag3(); size.drop2();
         Assert.False(size.final.activeSelf);
+        Host.Frame(30);
         Mouse(size.marks[5]); size.drag2(); size.drop2();
-        AssertSaved(child, size.final, size.ok, size.exit);
+        AssertSaved(child, size.final, size.ok, size.exit, timed);
+
+        size.drop();
+        Host.Settle();
+        Assert.Equal(1, Record(child).score);
     }
 
     DragSerie serie;
@@ -136,10 +149,12 @@ public class SortingTests : World
         serie.DropSerie(piece);
     }
 
-    [Fact]
-    public void EachPieceOnAMarkOfItsColourCompletesTheSeries()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void EachPieceOnAMarkOfItsColourCompletesTheSeriesOnce(bool timed)
     {
-        string child = Child(u => u.toys = true);
+        string child = Child(timed);
         Serie();
         Assert.Equal(new[] { serie.obj[0].tag, serie.obj[2].tag, serie.obj[0].tag, serie.obj[2].tag }, serie.marks.Take(4).Select(m => m.tag));
         Assert.NotEqual(serie.obj[0].tag, serie.obj[2].tag);
@@ -148,6 +163,7 @@ public class SortingTests : World
         Assert.Equal(new Vector3(0, 0, 0), serie.obj[0].transform.position);
         Assert.True(serie.marks[1].activeSelf);
 
+        Host.Frame(30);
         var used = new System.Collections.Generic.List<GameObject>();
         for (int i = 0; i < 4; i++)
         {
@@ -157,7 +173,11 @@ public class SortingTests : World
             Assert.Equal(mark.transform.position, serie.obj[i].transform.position);
             Assert.False(mark.activeSelf);
         }
-        AssertSaved(child, serie.final, serie.ok, serie.exit);
+        AssertSaved(child, serie.final, serie.ok, serie.exit, timed);
+
+        serie.DropSerie(0);
+        Host.Settle();
+        Assert.Equal(1, Record(child).score);
     }
 
     [Fact]
