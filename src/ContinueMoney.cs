@@ -30,6 +30,7 @@ public class ContinueMoney : MonoBehaviour
                 pf.FoodSprite(numArt+1);
             }
             else {
+                gameObject.SetActive(false);
                 PostFood();
             }
         }

@@ -285,7 +285,7 @@ public class EggCookControl : MonoBehaviour {
                 userResponse.n_coc++;
             }
             else {
-                if (minTime > Time.timeSinceLevelLoad) {
+                if (minTime == 0 || minTime > Time.timeSinceLevelLoad) {
                     minTime = Time.timeSinceLevelLoad;
                 }
                 userResponse.t_coc = minTime;

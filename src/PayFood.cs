@@ -63,7 +63,7 @@ public class PayFood : MonoBehaviour
             }
             else
             {
-
+                button.SetActive(false);
                 PostFood();
             }
         }
@@ -272,7 +272,7 @@ public class PayFood : MonoBehaviour
             }
             else
             {
-                if (minTime > Time.timeSinceLevelLoad)
+                if (minTime == 0 || minTime > Time.timeSinceLevelLoad)
                     minTime = Time.timeSinceLevelLoad;
                 response2.t_comp = minTime;
             }

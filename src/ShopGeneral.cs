@@ -155,7 +155,7 @@ public class ShopGeneral : MonoBehaviour
         	if (isNum) user.n_comp ++;
         	else 
         	{
-        		if (minTime > Time.timeSinceLevelLoad) minTime = Time.timeSinceLevelLoad;
+        		if (minTime == 0 || minTime > Time.timeSinceLevelLoad) minTime = Time.timeSinceLevelLoad;
         		user.t_comp = (minTime);
     		}
     		user.comp_diff = diff;

@@ -91,10 +91,13 @@ public class KitchenTests : World
     LetterClick Option(bool right) => cake.options.Select(o => o.GetComponent<LetterClick>())
         .First(o => (o.GetComponent<Text>().text == cake.GetActualLetter()) == right && o.GetComponent<Text>().text != "");
 
-    [Fact]
-    public void SpellingEachWordBakesTheCakeAndSaves()
+    // Timed: the games played are not counted, and no best time is stored yet (0).
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void SpellingEachWordBakesTheCakeAndSaves(bool timed)
     {
-        string child = Child(u => { u.egg = 2; u.yogur = 1; u.flour = 1; u.sugar = 1; });
+        string child = Child(u => { u.egg = 2; u.yogur = 1; u.flour = 1; u.sugar = 1; if (timed) { u.n4 = 0; u.t_coc = 0; } });
         Cake();
         var words = new System.Collections.Generic.List<string>();
         for (int word = 0; word < 4; word++)
@@ -111,7 +114,8 @@ public class KitchenTests : World
 
         var record = Record(child);
         Assert.Equal((1, 0, 0, 0), (record.egg, record.yogur, record.flour, record.sugar));
-        Assert.Equal((1, 0, 1), (record.n_coc, record.coc_diff, record.score));
+        Assert.Equal((timed ? 0 : 1, 0, 1), (record.n_coc, record.coc_diff, record.score));
+        Assert.True(timed ? record.t_coc > 0 : record.t_coc == 999999);
         Assert.Equal("bizcocho", PlayerPrefs.GetString("comida"));
         Assert.True(cake.final.activeSelf && cake.ok.activeSelf);
         Assert.False(cake.exit.activeSelf);

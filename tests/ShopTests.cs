@@ -47,10 +47,13 @@ public class ShopTests : World
         return item;
     }
 
-    [Fact]
-    public void ShoppingFromTheListCrossesItOffAndSaves()
+    // Timed: the games played are not counted, and no best time is stored yet (0).
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ShoppingFromTheListCrossesItOffAndSaves(bool timed)
     {
-        string child = Child(u => u.pago = false);
+        string child = Child(u => { u.pago = false; if (timed) { u.n1 = 0; u.t_comp = 0; } });
         Shop();
         Assert.False(shop.pay.activeSelf);
         Assert.False(shop.black.activeSelf);
@@ -63,12 +66,13 @@ public class ShopTests : World
         Assert.True(shop.wrong.isPlaying);
         Assert.Equal(0, shop.getNum());
 
+        Host.Frame(30);
         foreach (var tag in listed) Drag(tag);
         Assert.All(shop.crosses, c => Assert.True(c.activeSelf));
         Host.Settle();
 
         var record = Record(child);
-        Assert.Equal((1, 0, 1), (record.n_comp, record.comp_diff, record.score));
+        Assert.Equal((timed ? 0 : 1, timed ? 30f : 999999f, 0, 1), (record.n_comp, record.t_comp, record.comp_diff, record.score));
         Assert.Equal(listed.Count(t => t == "egg"), record.egg);
         Assert.Equal(listed.Count(t => t == "water"), record.yogur);
         Assert.Equal(listed.Count(t => t == "bread"), record.sugar);
@@ -153,10 +157,12 @@ public class ShopTests : World
         Assert.Equal(0, sum);
     }
 
-    [Fact]
-    public void PayingTheExactPriceOfEachArticleAddsTheFoodAndSaves()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PayingTheExactPriceOfEachArticleAddsTheFoodAndSaves(bool timed)
     {
-        string child = Child();
+        string child = Child(u => { if (timed) { u.n1 = 0; u.t_comp = 0; } });
         Till("meat", "water", "bread");
         Assert.Equal("4", TextOf(till.price));
         Assert.Same(till.sprites[0], till.food.GetComponent<Image>().sprite);
@@ -172,12 +178,14 @@ public class ShopTests : World
         till.ClickContinue();
         Assert.Equal("4", TextOf(till.price));
         Pay(4);
+        Host.Frame(30);
         till.ClickContinue();
+        Assert.False(till.button.activeSelf);
         Host.Settle();
 
         var record = Record(child);
         Assert.Equal((1, 1, 1, 0), (record.meat, record.yogur, record.sugar, record.egg));
-        Assert.Equal((1, 1), (record.n_comp, record.score));
+        Assert.Equal((timed ? 0 : 1, timed ? 30f : 999999f, 1), (record.n_comp, record.t_comp, record.score));
         Assert.True(till.final.activeSelf && till.ok.activeSelf);
         Assert.False(till.exit.activeSelf || till.button.activeSelf);
         Assert.All(coins, c => Assert.False(c.gameObject.activeSelf));
