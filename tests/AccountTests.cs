@@ -1,4 +1,4 @@
-// Jobs 1 and 2: registering a teacher and logging in, on the Main scene's objects.
+// Registering a teacher and logging in, on the Main scene's objects.
 using Models;
 using UnityEngine;
 using UnityEngine.UI;
@@ -166,7 +166,7 @@ public class AccountTests : World
         Assert.Equal("¡NO ERES UN USUARIO!", TextOf(text));
     }
 
-    // Issue 3: every script uses the one database, so a teacher registered here can log in, register a
+    // Every script uses the one database, so a teacher registered here can log in, register a
     // child on the teacher's page, and that child can log in.
     [Fact]
     public void ATeacherRegisteredHereRegistersAChildWhoCanLogIn()

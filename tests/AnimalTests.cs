@@ -1,4 +1,4 @@
-// Job 16: the animals, in identification and in association mode.
+// The animals, in identification and in association mode.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 18: the avatar, and the house showing what was saved.
+// The avatar, and the house showing what was saved.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

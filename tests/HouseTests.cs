@@ -1,4 +1,4 @@
-// Jobs 5 and 6: the house, and the game intro and menus.
+// The house, and the game intro and menus.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

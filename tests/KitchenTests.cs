@@ -1,4 +1,4 @@
-// Jobs 9 and 10: the kitchen and the cake.
+// The kitchen and the cake.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

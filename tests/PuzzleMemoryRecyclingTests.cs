@@ -1,4 +1,4 @@
-// Jobs 11, 12 and 17: the puzzle, memory and recycling.
+// The puzzle, memory and recycling.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

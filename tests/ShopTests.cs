@@ -1,4 +1,4 @@
-// Jobs 7 and 8: shopping, and paying for what was bought.
+// Shopping, and paying for what was bought.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

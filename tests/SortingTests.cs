@@ -1,4 +1,4 @@
-// Jobs 13, 14 and 15: sorting by colour, by size, and completing the series.
+// Sorting by colour, by size, and completing the series.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 3 and 4: the teacher's page and a child's settings.
+// The teacher's page and a child's settings.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
