@@ -21,9 +21,9 @@ public class DragTrash : MonoBehaviour
     private Vector3 trashInitialPos;
     private int currentscore = 0;
     private int index;
-    private int aux;
+    private int lastIndex;
     private int diff;
-    private bool num;
+    private bool isNum;
     private bool win;
     public AudioSource correct;
     public AudioSource wrong;
@@ -53,9 +53,9 @@ public class DragTrash : MonoBehaviour
             trash.transform.position = containers[index % 4].transform.position;
             do
             {
-                aux = index;
+                lastIndex = index;
                 index = UnityEngine.Random.Range(0, 12);
-            } while (aux == index);
+            } while (lastIndex == index);
             correct.Play();
             currentscore++;
             points.GetComponent<Text>().text = currentscore.ToString();
@@ -100,8 +100,7 @@ public class DragTrash : MonoBehaviour
     IEnumerator FinalWindow()
     {
         win = true;
-        AudioSource sound = final.GetComponent<AudioSource>();
-        sound.Play();
+        final.GetComponent<AudioSource>().Play();
         yield return new WaitForSeconds(3.4f);
         win = false;
     }
@@ -114,66 +113,60 @@ public class DragTrash : MonoBehaviour
 
     private void StoreDifficult()
     {
-        string url = "https://game-db.example/" + username + ".json";
-        RestClient.Get<User>(url).Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User response2 = response;
+            User user = response;
 
-            if (num)
+            if (isNum)
             {
-                response2.n_rec = response2.n_rec + 1;
+                user.n_rec = user.n_rec + 1;
             }
             else
             {
                 if (minTime == 0 || minTime > Time.timeSinceLevelLoad)
                     minTime = Time.timeSinceLevelLoad;
-                response2.t_rec = minTime;
+                user.t_rec = minTime;
             }
 
-            response2.rec_diff = diff;
+            user.rec_diff = diff;
 
-            int r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                int o = UnityEngine.Random.Range(0, 5);
-                switch (o)
+                switch (UnityEngine.Random.Range(0, 5))
                 {
                     case 0:
-                        response2.desk = true;
+                        user.desk = true;
                         break;
                     case 1:
-                        response2.shelf = true;
+                        user.shelf = true;
                         break;
                     case 2:
-                        response2.vase = true;
+                        user.vase = true;
                         break;
                     case 3:
-                        response2.lamp = true;
+                        user.lamp = true;
                         break;
                     case 4:
-                        response2.chair = true;
+                        user.chair = true;
                         break;
 
                 }
             }
-            response2.paperbin = false;
+            user.paperbin = false;
 
-            r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.broom = true;
+                user.broom = true;
             }
 
-            r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.toys = true;
+                user.toys = true;
             }
 
-            response2.score = response2.score + diff + 1;
+            user.score = user.score + diff + 1;
 
-            string url2 = "https://game-db.example/" + username + ".json";
-            RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(putResponse =>
             {
                 PlayerPrefs.SetString("gameCompleted", "reciclar");
                 final.SetActive(true);
@@ -194,21 +187,20 @@ public class DragTrash : MonoBehaviour
 
     private void GetDifficult()
     {
-        string url = "https://game-db.example/" + username + ".json";
-        RestClient.Get<User>(url).Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User response2 = response;
-            diff = response2.rec_diff;
+            User user = response;
+            diff = user.rec_diff;
 
-            if (response2.n0 != 0)
+            if (user.n0 != 0)
             {
-                num = true;
-                if (response2.n_rec >= (response2.n0 * 2))
+                isNum = true;
+                if (user.n_rec >= (user.n0 * 2))
                 {
                     diff = 2;
                     trash.GetComponent<Image>().color = Color.red;
                 }
-                else if (response2.n_rec >= response2.n0)
+                else if (user.n_rec >= user.n0)
                 {
                     diff = 1;
                     trash.GetComponent<Image>().color = Color.red;
@@ -218,15 +210,15 @@ public class DragTrash : MonoBehaviour
             }
             else
             {
-                num = false;
-                minTime = response2.t_rec;
+                isNum = false;
+                minTime = user.t_rec;
                 Debug.Log("Mintime: " + minTime);
-                if (minTime < response2.t0 * 60 && diff >= 1 && minTime != 0f)
+                if (minTime < user.t0 * 60 && diff >= 1 && minTime != 0f)
                 {
                     diff = 2;
                     trash.GetComponent<Image>().color = Color.red;
                 }
-                else if (minTime < response2.t0 * 60 && minTime != 0f)
+                else if (minTime < user.t0 * 60 && minTime != 0f)
                 {
                     diff = 1;
                     trash.GetComponent<Image>().color = Color.red;

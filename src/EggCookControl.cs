@@ -47,7 +47,7 @@ public class EggCookControl : MonoBehaviour {
     private int voidLetters; //number of void letters needed to win
     private int diff;
     private string username;
-    private bool num;
+    private bool isNum;
     private bool win;
     private float minTime;
     // Use this for initialization
@@ -281,7 +281,7 @@ public class EggCookControl : MonoBehaviour {
         RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response => {
             User userResponse = response;
 
-            if (num) {
+            if (isNum) {
                 userResponse.n_coc++;
             }
             else {
@@ -369,7 +369,7 @@ public class EggCookControl : MonoBehaviour {
 
             diff = userResponse.coc_diff;
             if (userResponse.n4 != 0) {
-                num = true;
+                isNum = true;
                 if (userResponse.n_coc >= 2 * userResponse.n4) {
                     diff = 2;
                 }
@@ -381,7 +381,7 @@ public class EggCookControl : MonoBehaviour {
                 }
             }
             else {
-                num = false;
+                isNum = false;
                 minTime = userResponse.t_coc;
                 if (minTime < userResponse.t4 * 60 && diff >= 1 && minTime != 0) {
                     diff = 2;

@@ -82,10 +82,9 @@ public class PayFood : MonoBehaviour
     //post database
     private void PostFood()
     {
-        string url = "https://game-db.example/" + username + ".json";
-        RestClient.Get<User>(url).Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User response2 = response;
+            User user = response;
             for (int i = 0; i < GetArticles().Length; i++)
             {
                 if (GetArticles()[i] != null)
@@ -93,37 +92,36 @@ public class PayFood : MonoBehaviour
                     switch (GetArticles()[i])
                     {
                         case "orange":
-                            response2.orange = response2.orange + 1;
+                            user.orange = user.orange + 1;
                             break;
                         case "meat":
-                            response2.meat = response2.meat + 1;
+                            user.meat = user.meat + 1;
                             break;
                         case "lettuce":
-                            response2.lettuce = response2.lettuce + 1;
+                            user.lettuce = user.lettuce + 1;
                             break;
                         case "chocolate":
-                            response2.chocolate = response2.chocolate + 1;
+                            user.chocolate = user.chocolate + 1;
                             break;
                         case "egg":
-                            response2.egg = response2.egg + 1;
+                            user.egg = user.egg + 1;
                             break;
                         case "water":
-                            response2.yogur = response2.yogur + 1;
+                            user.yogur = user.yogur + 1;
                             break;
                         case "flour":
-                            response2.flour = response2.flour + 1;
+                            user.flour = user.flour + 1;
                             break;
                         case "cheese":
-                            response2.cheese = response2.cheese + 1;
+                            user.cheese = user.cheese + 1;
                             break;
                         case "bread":
-                            response2.sugar = response2.sugar + 1;
+                            user.sugar = user.sugar + 1;
                             break;
                     }
                 }
             }
-            string url2 = "https://game-db.example/" + username + ".json";
-            RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(putResponse =>
             {
                 StoreDifficult();
             }).Catch(error2 =>
@@ -198,8 +196,7 @@ public class PayFood : MonoBehaviour
     IEnumerator FinalWindow()
     {
         win = true;
-        AudioSource sound = final.GetComponent<AudioSource>();
-        sound.Play();
+        final.GetComponent<AudioSource>().Play();
         yield return new WaitForSeconds(3.4f);
         win = false;
     }
@@ -262,72 +259,65 @@ public class PayFood : MonoBehaviour
     //db post y para final
     private void StoreDifficult()
     {
-        string url = "https://game-db.example/" + username + ".json";
-        RestClient.Get<User>(url).Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User response2 = response;
+            User user = response;
             if (isNum)
             {
-                response2.n_comp = response2.n_comp + 1;
+                user.n_comp = user.n_comp + 1;
             }
             else
             {
                 if (minTime == 0 || minTime > Time.timeSinceLevelLoad)
                     minTime = Time.timeSinceLevelLoad;
-                response2.t_comp = minTime;
+                user.t_comp = minTime;
             }
 
-            response2.comp_diff = diff;
+            user.comp_diff = diff;
 
-            int r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                int o = UnityEngine.Random.Range(0, 5);
-                switch (o)
+                switch (UnityEngine.Random.Range(0, 5))
                 {
                     case 0:
-                        response2.desk = true;
+                        user.desk = true;
                         break;
                     case 1:
-                        response2.shelf = true;
+                        user.shelf = true;
                         break;
                     case 2:
-                        response2.vase = true;
+                        user.vase = true;
                         break;
                     case 3:
-                        response2.lamp = true;
+                        user.lamp = true;
                         break;
                     case 4:
-                        response2.chair = true;
+                        user.chair = true;
                         break;
 
                 }
             }
 
-            r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.paperbin = true;
+                user.paperbin = true;
             }
 
-            r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.broom = true;
+                user.broom = true;
             }
 
-            r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.toys = true;
+                user.toys = true;
             }
 
-            response2.score = response2.score + diff + 1;
+            user.score = user.score + diff + 1;
 
             PlayerPrefs.SetString("nevera", "1");
 
-            string url2 = "https://game-db.example/" + username + ".json";
-            RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(putResponse =>
             {
                 final.SetActive(true);
                 ok.SetActive(true);
@@ -347,16 +337,15 @@ public class PayFood : MonoBehaviour
     //get difficult and activate components
     private void GetDifficult()
     {
-        string url = "https://game-db.example/" + username + ".json";
-        RestClient.Get<User>(url).Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User response2 = response;
-            diff = response2.comp_diff;
+            User user = response;
+            diff = user.comp_diff;
 
-            if (response2.n1 != 0)
+            if (user.n1 != 0)
             {
                 isNum = true;
-                if (response2.n_comp >= response2.n1)
+                if (user.n_comp >= user.n1)
                     diff = 1;
                 else
                     diff = 0;
@@ -364,14 +353,14 @@ public class PayFood : MonoBehaviour
             else
             {
                 isNum = false;
-                minTime = response2.t_comp;
-                if (minTime < response2.t1 * 60 && minTime != 0f)
+                minTime = user.t_comp;
+                if (minTime < user.t1 * 60 && minTime != 0f)
                     diff = 1;
                 else
                     diff = 0;
             }
 
-            if (response2.moneda)
+            if (user.moneda)
             {
                 moneda = true;
                 total = PlayerPrefs.GetInt("num");

@@ -104,7 +104,7 @@ public class PuzzleControl : MonoBehaviour
 
         for(int i = 0; i < picture.Length; i++)
         {
-            if(Mathf.Abs(picture[i].transform.rotation.z - 0f) > thresh)
+            if(Mathf.Abs(picture[i].transform.rotation.z) > thresh)
             {
                 atZero = false;
                 break;
@@ -116,18 +116,18 @@ public class PuzzleControl : MonoBehaviour
 
     private bool checkPosition(GameObject[] picture)
     {
-        bool mid = true;
+        bool inPlace = true;
 
         for (int i = 0; i < picture.Length; i++)
         {
             if (Vector3.Distance(picture[i].transform.localPosition, positions[i]) > 30f)
             {
-                mid = false;
+                inPlace = false;
                 break;
             }
         }
 
-        return mid;
+        return inPlace;
     }
 
     public int GetDiff()
@@ -145,8 +145,7 @@ public class PuzzleControl : MonoBehaviour
     IEnumerator FinalWindow()
     {
         wins = true;
-        AudioSource sound = final.GetComponent<AudioSource>();
-        sound.Play();
+        final.GetComponent<AudioSource>().Play();
         yield return new WaitForSeconds(3.4f);
         wins = false;
     }
@@ -158,66 +157,60 @@ public class PuzzleControl : MonoBehaviour
 
     private void StoreDifficult()
     {
-        string url = "https://game-db.example/" + username + ".json";
-        RestClient.Get<User>(url).Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User response2 = response;
+            User user = response;
 
             if (isNum)
             {
-                response2.n_puzzle = response2.n_puzzle + 1;
+                user.n_puzzle = user.n_puzzle + 1;
             }
             else
             {
                 if (minTime == 0 || minTime > Time.timeSinceLevelLoad)
                     minTime = Time.timeSinceLevelLoad;
-                response2.t_puzzle = minTime;
+                user.t_puzzle = minTime;
             }
 
-            response2.puzzle_diff = diff;
+            user.puzzle_diff = diff;
 
-            int o = PlayerPrefs.GetInt("puzzleObject");
-            switch (o)
+            switch (PlayerPrefs.GetInt("puzzleObject"))
             {
                 case 0:
-                    response2.desk = false;
+                    user.desk = false;
                     break;
                 case 1:
-                    response2.shelf = false;
+                    user.shelf = false;
                     break;
                 case 2:
-                    response2.vase = false;
+                    user.vase = false;
                     break;
                 case 3:
-                    response2.lamp = false;
+                    user.lamp = false;
                     break;
                 default:
-                    response2.chair = false;
+                    user.chair = false;
                     break;
             }
 
-            int r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.paperbin = true;
+                user.paperbin = true;
             }
 
-            r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.broom = true;
+                user.broom = true;
             }
 
-            r = UnityEngine.Random.Range(0, 3);
-            if (r == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
             {
-                response2.toys = true;
+                user.toys = true;
             }
 
-            response2.score = response2.score + diff + 1;
+            user.score = user.score + diff + 1;
 
-            string url2 = "https://game-db.example/" + username + ".json";
-            RestClient.Put<Models.Post>(url2, (response2)).Then(putResponse =>
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(putResponse =>
             {
                 PlayerPrefs.SetString("gameCompleted", "puzzle" + PlayerPrefs.GetInt("puzzleObject"));
                 final.SetActive(true);
@@ -237,18 +230,17 @@ public class PuzzleControl : MonoBehaviour
 
     private void GetDifficult()
     {
-        string url = "https://game-db.example/" + username + ".json";
-        RestClient.Get<User>(url).Then(response =>
+        RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User response2 = response;
-            diff = response2.puzzle_diff;
+            User user = response;
+            diff = user.puzzle_diff;
 
-            if (response2.n3 != 0)
+            if (user.n3 != 0)
             {
                 isNum = true;
-                if (response2.n_puzzle >= (response2.n3 * 2))
+                if (user.n_puzzle >= (user.n3 * 2))
                     diff = 2;
-                else if (response2.n_puzzle >= response2.n3)
+                else if (user.n_puzzle >= user.n3)
                     diff = 1;
                 else
                     diff = 0;
@@ -256,35 +248,35 @@ public class PuzzleControl : MonoBehaviour
             else
             {
                 isNum = false;
-                minTime = response2.t_puzzle;
-                if (minTime < response2.t3 * 60 && diff >= 1 && minTime != 0f)
+                minTime = user.t_puzzle;
+                if (minTime < user.t3 * 60 && diff >= 1 && minTime != 0f)
                     diff = 2;
-                else if (minTime < response2.t3 * 60 && minTime != 0f)
+                else if (minTime < user.t3 * 60 && minTime != 0f)
                     diff = 1;
                 else
                     diff = 0;
             }
 
-            bordes = response2.bordes;
+            bordes = user.bordes;
 
             int obj = PlayerPrefs.GetInt("puzzleObject");
 
-            UnityEngine.Object[] aux;
+            UnityEngine.Object[] pieces;
 
             if (bordes)
             {
-                aux = UnityEngine.Resources.LoadAll("Puzzle/b" + obj);
+                pieces = UnityEngine.Resources.LoadAll("Puzzle/b" + obj);
             }
             else
             {
-                aux = UnityEngine.Resources.LoadAll("Puzzle/" + obj);
+                pieces = UnityEngine.Resources.LoadAll("Puzzle/" + obj);
             }
             win = false;
 
 
             for (int i = 0; i < pictures.Length; i++)
             {
-                pictures[i].GetComponent<Image>().sprite = (Sprite)aux[i + 1];
+                pictures[i].GetComponent<Image>().sprite = (Sprite)pieces[i + 1];
                 if (diff == 0)
                     pictures[i].transform.localPosition = positions[i];
                 else if (diff == 1)
