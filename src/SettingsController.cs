@@ -134,7 +134,7 @@ public class SettingsController : MonoBehaviour
     {
         RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-        	User user = response as User; 
+        	User user = response; 
 
         	for (int i = 0; i < inputN.Length; i ++)
         	{
@@ -211,13 +211,10 @@ public class SettingsController : MonoBehaviour
             black.GetComponent<Image>().color = new Color(0, 0, 0, 0);
             black.SetActive(false);
             Cursor.lockState = CursorLockMode.None;
-            return;
-              
         }).Catch(error =>
         {
             	Debug.Log("DATABASE ERROR");
             	SceneManager.LoadScene("TeacherMain");
-                return; 
         });
     }
 
@@ -225,7 +222,7 @@ public class SettingsController : MonoBehaviour
     {
         RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-        	User user = response as User;
+        	User user = response;
 	        for (int i = 0; i < inputN.Length; i ++)
         	{
         		if (toggleN[i].GetComponent<Toggle>().isOn) 
@@ -314,18 +311,14 @@ public class SettingsController : MonoBehaviour
         	RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user) .Then(response2 =>
             {
             	SceneManager.LoadScene("TeacherMain");
-                return;
-
             }).Catch(error2 =>
             {
             	Debug.Log("DATABASE ERROR 2 "  + error2.Message);
-                return; 
         	});
               
         }).Catch(error =>
         {
             	Debug.Log("DATABASE ERROR");
-                return; 
         });
     }
 

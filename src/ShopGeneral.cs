@@ -150,13 +150,13 @@ public class ShopGeneral : MonoBehaviour
     {
     	RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-        	User user = response as User;
+        	User user = response;
 
         	if (isNum) user.n_comp ++;
         	else 
         	{
         		if (minTime == 0 || minTime > Time.timeSinceLevelLoad) minTime = Time.timeSinceLevelLoad;
-        		user.t_comp = (minTime);
+        		user.t_comp = minTime;
     		}
     		user.comp_diff = diff;
 
@@ -246,18 +246,14 @@ public class ShopGeneral : MonoBehaviour
             	MakeInactive();
             	StartCoroutine(FinalWindow());
 
-                return;
-
             }).Catch(error2 =>
             {
             	Debug.Log("DATABASE ERROR 2 "  + error2.Message);
-                return; 
         	});
               
         }).Catch(error =>
         {
             	Debug.Log("DATABASE ERROR");
-                return; 
         });
     }
 
@@ -265,7 +261,7 @@ public class ShopGeneral : MonoBehaviour
     {
     	RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-        	User user = response as User;
+        	User user = response;
         	diff = user.comp_diff;
 
         	if (user.n1 != 0)
@@ -298,9 +294,9 @@ public class ShopGeneral : MonoBehaviour
 				pay.SetActive(false); 
 				for (int i = 0; i < products.Length; i ++)
 				{
-					int num = Random.Range(0, 9);
-					products[i].GetComponent<Image>().sprite = sprites[num];
-					switch (num)
+					int product = Random.Range(0, 9);
+					products[i].GetComponent<Image>().sprite = sprites[product];
+					switch (product)
 					{
 						case 0:
 							products[i].tag = "meat";
@@ -339,13 +335,10 @@ public class ShopGeneral : MonoBehaviour
             black.GetComponent<Image>().color = new Color(0, 0, 0, 0);
             black.SetActive(false);
             Cursor.lockState = CursorLockMode.None;
-            return;
-
         }).Catch(error =>
         {
             	Debug.Log("DATABASE ERROR");
             	SceneManager.LoadScene("House");
-                return; 
         });
     }
 }

@@ -64,8 +64,6 @@ public class Teacher : MonoBehaviour
             warning.SetActive(true);
             ok.SetActive(true);
             text.GetComponent<Text>().text = "EL USUARIO YA EXISTE";
-            return; 
-              
         }).Catch(error =>
         {
             if (error is RequestException requestError && (requestError.IsNetworkError || requestError.IsHttpError))
@@ -77,39 +75,27 @@ public class Teacher : MonoBehaviour
             RestClient.Put<Models.Post>("https://game-db.example/" + nameField.text + ".json", user) .Then(response =>
             {
                 PlayerPrefs.SetString("username", nameField.text);
-                return;
-
             }).Catch(error2 =>
             {
                 Debug.Log("DATABASE ERROR " + error2.Message);
-                return; 
             });
 
             RestClient.Get<Admins>("https://game-db.example/" + username + ".json").Then(response =>
             {
-                Admins admins = response as Admins;
+                Admins admins = response;
                 admins.users = admins.users + nameField.text +",";
                 RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", admins) .Then(response2 =>
                 {
                     PlayerPrefs.SetString("username", nameField.text);
                     SceneManager.LoadScene("Settings");
-                    return; 
-
                 }).Catch(error2 =>
                 {
                     Debug.Log("DATABASE ERROR 2 "  + error2.Message);
-                    return;
-
                 });
-                return; 
-
             }).Catch(error3 =>
             {
                 Debug.Log("DATABASE ERROR" + error3.Message);
-                return; 
             });
-            return;
-
         });
     }
 
@@ -117,10 +103,10 @@ public class Teacher : MonoBehaviour
     {
         RestClient.Get<Admins>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            Admins user = response as Admins;
-            if (user.users != "")
+            Admins admins = response;
+            if (admins.users != "")
             {
-                users = user.users.Split(',');
+                users = admins.users.Split(',');
                 for (int i = 0; i < users.Length; i ++)
                 {
                     if (users[i] != "")
@@ -135,13 +121,10 @@ public class Teacher : MonoBehaviour
             black.GetComponent<Image>().color = new Color(0, 0, 0, 0);
             black.SetActive(false);
             Cursor.lockState = CursorLockMode.None;
-            return;
-              
         }).Catch(error =>
         {
             Debug.Log("El usuario no existe");
             SceneManager.LoadScene("Main");
-            return; 
         });
     }
     #endregion

@@ -43,7 +43,7 @@ public class WearControl : MonoBehaviour {
         if (hair != null) {
             Destroy(hair);
         }
-        hair = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+        hair = Instantiate(h, h.transform.position, Quaternion.identity);
         hair.transform.position = new Vector3(avatar.x, avatar.y, -2);
         hair.transform.localScale = new Vector3(h.transform.localScale.x, h.transform.localScale.y, h.transform.localScale.z);
         hair.GetComponent<BoxCollider2D>().enabled = false; //No collider in the avatar part
@@ -55,7 +55,7 @@ public class WearControl : MonoBehaviour {
             Destroy(shirt);
 
         }
-        shirt = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+        shirt = Instantiate(h, h.transform.position, Quaternion.identity);
         shirt.transform.position = new Vector3(avatar.x - 2, avatar.y - 15, -3);
         shirt.transform.localScale = new Vector3(h.transform.localScale.x, h.transform.localScale.y, h.transform.localScale.z);
         shirt.GetComponent<BoxCollider2D>().enabled = false; //No collider in the avatar part
@@ -66,7 +66,7 @@ public class WearControl : MonoBehaviour {
         if (trouser != null) {
             Destroy(trouser);
         }
-        trouser = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+        trouser = Instantiate(h, h.transform.position, Quaternion.identity);
         trouser.transform.position = new Vector3(avatar.x, avatar.y - 80, -1);
         trouser.transform.localScale = new Vector3(h.transform.localScale.x, h.transform.localScale.y, h.transform.localScale.z);
         trouser.GetComponent<BoxCollider2D>().enabled = false; //No collider in the avatar part
@@ -80,7 +80,7 @@ public class WearControl : MonoBehaviour {
         }
         //IF IT IS NOT A HAIR, INSTANTIATE
         if (h.name != "sombrero_1") {
-            hat = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+            hat = Instantiate(h, h.transform.position, Quaternion.identity);
             if (h.name == "sombrero_6") { //BAG HAT
                 hat.transform.position = new Vector3(avatar.x + 30, avatar.y + 90, -4);
             }else {    
@@ -100,7 +100,7 @@ public class WearControl : MonoBehaviour {
             Destroy(compl[0]);
 
         }
-        compl[0] = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+        compl[0] = Instantiate(h, h.transform.position, Quaternion.identity);
         compl[0].transform.position = new Vector3(avatar.x - 2, avatar.y + 80, -5);
         compl[0].transform.localScale = new Vector3(h.transform.localScale.x, h.transform.localScale.y, h.transform.localScale.z);
         compl[0].GetComponent<BoxCollider2D>().enabled = false; //No collider in the avatar part
@@ -112,7 +112,7 @@ public class WearControl : MonoBehaviour {
             Destroy(compl[1]);
 
         }
-        compl[1] = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+        compl[1] = Instantiate(h, h.transform.position, Quaternion.identity);
         compl[1].transform.position = new Vector3(avatar.x + 10, avatar.y + 6, -5);
         compl[1].transform.localScale = new Vector3(h.transform.localScale.x, h.transform.localScale.y, h.transform.localScale.z);
         compl[1].GetComponent<BoxCollider2D>().enabled = false; //No collider in the avatar part
@@ -124,7 +124,7 @@ public class WearControl : MonoBehaviour {
             Destroy(compl[2]);
 
         }
-        compl[2] = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+        compl[2] = Instantiate(h, h.transform.position, Quaternion.identity);
         compl[2].transform.position = new Vector3(avatar.x, avatar.y - 55, -5);
         compl[2].transform.localScale = new Vector3(h.transform.localScale.x, h.transform.localScale.y, h.transform.localScale.z);
         compl[2].GetComponent<BoxCollider2D>().enabled = false; //No collider in the avatar part
@@ -136,7 +136,7 @@ public class WearControl : MonoBehaviour {
             Destroy(compl[3]);
 
         }
-        compl[3] = (GameObject)Instantiate(h, h.transform.position, Quaternion.identity);
+        compl[3] = Instantiate(h, h.transform.position, Quaternion.identity);
         compl[3].transform.position = new Vector3(avatar.x, avatar.y - 140, -5);
         compl[3].transform.localScale = new Vector3(h.transform.localScale.x, h.transform.localScale.y, h.transform.localScale.z);
         compl[3].GetComponent<BoxCollider2D>().enabled = false; //No collider in the avatar part
