@@ -158,25 +158,25 @@ public class HomeController : MonoBehaviour
     {
         RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User user1 = response;
+            User user = response;
             
-            if (user1.desk)
+            if (user.desk)
             {
                 moble = 0;
             }
-            else if (user1.shelf)
+            else if (user.shelf)
             {
                 moble = 1;
             }
-            else if (user1.vase)
+            else if (user.vase)
             {
                 moble = 2;
             }
-            else if (user1.lamp)
+            else if (user.lamp)
             {
                 moble = 3;
             }
-            else if (user1.chair)
+            else if (user.chair)
             {
                 moble = 4;
             }
@@ -188,7 +188,7 @@ public class HomeController : MonoBehaviour
                 game[0] = true;
             }
 
-            if (user1.paperbin)
+            if (user.paperbin)
             {
                 paperbin.GetComponent<Image>().sprite = Resources.Load<Sprite>("Home/" + paperbin.name);
                 game[1] = true;
@@ -198,7 +198,7 @@ public class HomeController : MonoBehaviour
              * MÉTODO PARA DIBUJAR EL TERCER MINIJUEGO DE LA CASA, HACIENDO QUE CUANDO SE DIÉ EL VALOR DE MEMORIA COMPLETADO SE COLOQUE UN 
              * DETERMINADO SPRITE TANTO EN LA ESCOBA COMO EN LAS MANCHAS
              */
-            if (user1.broom)
+            if (user.broom)
             {
                 spots.GetComponent<Image>().sprite = Resources.Load<Sprite>("Home/manchas");
                 spots.GetComponent<Image>().color += new Color(0, 0, 0, 1);
@@ -206,66 +206,66 @@ public class HomeController : MonoBehaviour
                 game[2] = true;
             }
 
-            if (user1.toys)
+            if (user.toys)
             {
                 toys.GetComponent<Image>().sprite = Resources.Load<Sprite>("Home/" + toys.name + "_1");
                 game[3] = true;
             }
 
-            score.GetComponent<Text>().text = user1.score.ToString();
+            score.GetComponent<Text>().text = user.score.ToString();
 
-            if (user1.hair != "")
+            if (user.hair != "")
             {
                 //Dibujamos avatar
-                hair.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.hair);
+                hair.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.hair);
                 hair.GetComponent<Image>().color = Color.black;
             }
 
-            if (user1.shirt != "")
+            if (user.shirt != "")
             {
                 //Dibujamos ropa
-                shirt.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.shirt);
+                shirt.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.shirt);
                 shirt.GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
 
-            if (user1.haircolor_r != 0 || user1.haircolor_g != 0 || user1.haircolor_b != 0)
+            if (user.haircolor_r != 0 || user.haircolor_g != 0 || user.haircolor_b != 0)
             {
-                hair.GetComponent<Image>().color = new Color(user1.haircolor_r, user1.haircolor_g, user1.haircolor_b, 1);
+                hair.GetComponent<Image>().color = new Color(user.haircolor_r, user.haircolor_g, user.haircolor_b, 1);
             }
 
-            if (user1.hat != "")
+            if (user.hat != "")
             {
-                hat.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.hat);
+                hat.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.hat);
                 hat.GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
-            if(user1.trousers != "")
+            if(user.trousers != "")
             {
-                trousers.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.trousers);
+                trousers.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.trousers);
                 trousers.GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
-            if(user1.compl1 != "")
+            if(user.compl1 != "")
             {
-                compl[0].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.compl1);
+                compl[0].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.compl1);
                 compl[0].GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
-            if (user1.compl2 != "")
+            if (user.compl2 != "")
             {
-                compl[1].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.compl2);
+                compl[1].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.compl2);
                 compl[1].GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
-            if (user1.compl3 != "")
+            if (user.compl3 != "")
             {
-                compl[2].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.compl3);
+                compl[2].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.compl3);
                 compl[2].GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
-            if (user1.compl4 != "")
+            if (user.compl4 != "")
             {
-                compl[3].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user1.compl4);
+                compl[3].GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatar/" + user.compl4);
                 compl[3].GetComponent<Image>().color += new Color(0, 0, 0, 1);
             }
-            if(user1.skincolor_r != 1 || user1.skincolor_g != 1 || user1.skincolor_b != 1)
+            if(user.skincolor_r != 1 || user.skincolor_g != 1 || user.skincolor_b != 1)
             {
-                avatar.GetComponent<Image>().color = new Color(user1.skincolor_r, user1.skincolor_g, user1.skincolor_b, 1);
+                avatar.GetComponent<Image>().color = new Color(user.skincolor_r, user.skincolor_g, user.skincolor_b, 1);
             }
 
             if (gameCompleted == "animals")

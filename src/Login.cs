@@ -37,10 +37,10 @@ public class Login : MonoBehaviour
     {
         RestClient.Get<User>("https://game-db.example/" + nameField.text + ".json").Then(response =>
         {
-            User user_1 = response;
-            if (user_1.IsAdmin() == false)
+            User user = response;
+            if (user.IsAdmin() == false)
             {
-                if (passwordField.text == user_1.GetPassword())
+                if (passwordField.text == user.GetPassword())
                 {
                     Debug.Log("Login successful");
                     PlayerPrefs.SetString("username",nameField.text);
@@ -77,10 +77,10 @@ public class Login : MonoBehaviour
     {
         RestClient.Get<Admins>("https://game-db.example/" + nameField.text + ".json").Then(response =>
         {
-            Admins admin_1 = response;
-            if (admin_1.IsAdmin() == true)
+            Admins admin = response;
+            if (admin.IsAdmin() == true)
             {
-                if (passwordField.text == admin_1.GetPassword())
+                if (passwordField.text == admin.GetPassword())
                 {
                     Debug.Log("Login successful");
                     PlayerPrefs.SetString("usernameAd", nameField.text);

@@ -138,10 +138,10 @@ public class MemoryControl : MonoBehaviour
     {
         RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User user1 = response;
+            User user = response;
             if (isNum)
             {
-                user1.n_mem++;
+                user.n_mem++;
             }
             else
             {
@@ -149,39 +149,39 @@ public class MemoryControl : MonoBehaviour
                 {
                     minTime = Time.timeSinceLevelLoad;
                 }
-                user1.t_mem = minTime;
+                user.t_mem = minTime;
             }
-            user1.mem_diff = diff;
+            user.mem_diff = diff;
             if(Random.Range(0,3) == 0)
             {
                 switch(Random.Range(0,5))
                 {
                     case 0:
-                        user1.desk = true;
+                        user.desk = true;
                         break;
                     case 1:
-                        user1.shelf = true;
+                        user.shelf = true;
                         break;
                     case 2:
-                        user1.vase = true;
+                        user.vase = true;
                         break;
                     case 3:
-                        user1.lamp = true;
+                        user.lamp = true;
                         break;
                     case 4:
-                        user1.chair = true;
+                        user.chair = true;
                         break;
                 }
             }
-            user1.paperbin = true;
-            user1.broom = false;
+            user.paperbin = true;
+            user.broom = false;
             if (Random.Range(0, 3) == 0)
             {
-                user1.toys = true;
+                user.toys = true;
             }
-            user1.score += diff + 1;
+            user.score += diff + 1;
 
-            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user1).Then(response2 =>
+            RestClient.Put<Models.Post>("https://game-db.example/" + username + ".json", user).Then(response2 =>
                 {
                     PlayerPrefs.SetString("gameCompleted", "memory");
                     final.SetActive(true);
@@ -211,16 +211,16 @@ public class MemoryControl : MonoBehaviour
     {
         RestClient.Get<User>("https://game-db.example/" + username + ".json").Then(response =>
         {
-            User user1 = response;
-            diff = user1.mem_diff;
-            if (user1.n2 != 0)
+            User user = response;
+            diff = user.mem_diff;
+            if (user.n2 != 0)
             {
                 isNum = true;
-                if (user1.n_mem >= 2 * user1.n2)
+                if (user.n_mem >= 2 * user.n2)
                 {
                     diff = 2;
                 }
-                else if ((user1.n_mem < 2 * user1.n2) && (user1.n_mem >= user1.n2))
+                else if ((user.n_mem < 2 * user.n2) && (user.n_mem >= user.n2))
                 {
                     diff = 1;
                 }
@@ -232,12 +232,12 @@ public class MemoryControl : MonoBehaviour
             else
             {
                 isNum = false;
-                minTime = user1.t_mem; 
-                if (minTime < user1.t2 * 60 && diff >= 1 && minTime != 0)
+                minTime = user.t_mem; 
+                if (minTime < user.t2 * 60 && diff >= 1 && minTime != 0)
                 {
                     diff = 2;
                 }
-                else if (minTime < user1.t2 * 60 && minTime != 0)
+                else if (minTime < user.t2 * 60 && minTime != 0)
                 {
                     diff = 1;
                 }
@@ -247,7 +247,7 @@ public class MemoryControl : MonoBehaviour
                 }
             }
 
-            par = user1.pars;
+            par = user.pars;
             total = par * 2;
             for(int i = cards.Count - 1; i>=total; i--)
             {

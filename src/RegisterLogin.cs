@@ -23,8 +23,7 @@ public class RegisterLogin : MonoBehaviour
 
     private void RegisterAdmin()
     {
-        string url = "https://game-db.example/" + nameField.text + ".json";
-            RestClient.Get<Admins>(url).Then(response =>
+            RestClient.Get<Admins>("https://game-db.example/" + nameField.text + ".json").Then(response =>
             {
                 Debug.Log("El usuario ya existe");
                 warning.SetActive(true);
@@ -38,9 +37,8 @@ public class RegisterLogin : MonoBehaviour
                     Debug.Log("DATABASE ERROR " + error.Message);
                     return;
                 }
-                Admins a = new Admins(nameField.text, passwordField.text);
-                string url2 = "https://game-db.example/" + nameField.text + ".json";
-                RestClient.Put<Models.Post>(url2, (a)).Then(response =>
+                Admins admin = new Admins(nameField.text, passwordField.text);
+                RestClient.Put<Models.Post>("https://game-db.example/" + nameField.text + ".json", admin).Then(response =>
                 {
                     PlayerPrefs.SetString("usernameAd", nameField.text);
                     SceneManager.LoadScene("TeacherMain");

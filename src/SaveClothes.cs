@@ -83,13 +83,11 @@ public class SaveClothes : MonoBehaviour
             }
 
             //agregar la propiedad del color del cabello
-            wc.GetHairColor();
             user.haircolor_r = wc.GetHairColor().r;
             user.haircolor_g = wc.GetHairColor().g;
             user.haircolor_b = wc.GetHairColor().b;
 
             //agregar la propiedad del color de la piel
-            wc.GetColorSkin();
             user.skincolor_r = wc.GetColorSkin().r;
             user.skincolor_g = wc.GetColorSkin().g;
             user.skincolor_b = wc.GetColorSkin().b;

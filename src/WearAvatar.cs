@@ -14,15 +14,12 @@ public class WearAvatar : MonoBehaviour
     //Función que se llama al dar click a una prenda
     public void ClickCloth()
     {
-        //variable para  recibir cada etiqueta
-        string clTag = tag;
-
         ///Switch case para cada etiqueta
         ///<summary>
         ///Hay dos casos especiales, los cuales son exit (salida al diorama en 2D)
         ///y los actions (cambio de color)
         ///</summary>
-        switch (clTag)
+        switch (tag)
         {
             //SOMBRERO
             case "hat":
